@@ -1,0 +1,11 @@
+public class FinalWebScene : UnityEngine.MonoBehaviour {
+    public UnityEngine.Texture mTexture;
+    public FinalWebScene() {
+    }
+    /// <summary>
+    /// Covers the full screen, not just the camera viewport used elsewhere.
+    /// </summary>
+    private void OnGUI() {
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0f, 0f, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height), mTexture);
+    }
+}

@@ -1,0 +1,10 @@
+public class FogOfWar : UnityEngine.MonoBehaviour {
+    public FogOfWar() {
+    }
+    /// <summary>
+    /// Forces the renderer back on every frame, overriding anything that hides it.
+    /// </summary>
+    private void Update() {
+        base.renderer.enabled = true;
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// No fields or logic; attaching it adds only the component type.
+/// </summary>
+public class GameMenu : UnityEngine.MonoBehaviour {
+    public GameMenu() {
+    }
+}

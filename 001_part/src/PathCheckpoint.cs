@@ -1,0 +1,10 @@
+public class PathCheckpoint : UnityEngine.MonoBehaviour {
+    public PathCheckpoint() {
+    }
+    /// <summary>
+    /// The marker is kept in the scene but never drawn during play.
+    /// </summary>
+    private void Start() {
+        base.renderer.enabled = false;
+    }
+}

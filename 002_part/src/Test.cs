@@ -1,0 +1,30 @@
+using System;
+using UnityEngine;
+
+[System.Serializable]
+public partial class Test : MonoBehaviour {
+  /// <summary>
+  /// centerx is taken once, here, so a later resize or orientation change leaves the buttons placed
+  /// for the old width.
+  /// </summary>
+  public Test() => centerx = Screen.width / 2;
+
+  public virtual void OnGUI() {
+    // Each button is 100 wide; x = centerx - 50 centres this one, e.g. 320 on a 640-wide screen
+    // gives 270.
+    if (GUI.Button(new Rect((float)(centerx - 50), (float)25, (float)100, (float)25),
+        "Leaderboards")) {
+      OpenFeint.LaunchDashboard(OpenFeint.eDashboardPage.Leaderboards);
+    }
+    if (GUI.Button(new Rect((float)(centerx - 125), (float)50, (float)100, (float)25),
+        "Achievements")) {
+      OpenFeint.LaunchDashboard(OpenFeint.eDashboardPage.Achievements);
+    }
+    if (GUI.Button(new Rect((float)(centerx + 50), (float)50, (float)100, (float)25),
+        "Dashboard")) {
+      OpenFeint.LaunchDashboard();      
+    }
+  }
+
+  public virtual void Main() {}
+}
