@@ -3,6 +3,7 @@ using UnityEngine;
 
 [System.Serializable]
 public partial class Test : MonoBehaviour {
+  private int centerx;
   /// <summary>
   /// centerx is taken once, here, so a later resize or orientation change leaves the buttons placed
   /// for the old width.
