@@ -39,9 +39,9 @@ public class EndPortal : UnityEngine.MonoBehaviour {
             planeScale.y = UnityEngine.Mathf.Max(planeScale.y - mMag * UnityEngine.Time.deltaTime, 0f);
             planeScale.z = UnityEngine.Mathf.Max(planeScale.z - mMag * UnityEngine.Time.deltaTime, 0f);
             mPlayer.GetComponent<BallHandler>().mPlane.transform.localScale = planeScale;
-            // t is current over start scale magnitude: at full size the ball sits on the portal
-            // centre, and it slides toward its entry point as t falls.
-            mPlayer.position = UnityEngine.Vector3.Lerp(mStartPoint, base.transform.position, UnityEngine.Mathf.Min(base.transform.localScale.magnitude / mStartScale.magnitude, 1f));
+            // t is current over start scale magnitude: at full size the ball sits where it entered,
+            // and it is pulled to the portal centre as t falls.
+            mPlayer.position = UnityEngine.Vector3.Lerp(base.transform.position, mStartPoint, UnityEngine.Mathf.Min(base.transform.localScale.magnitude / mStartScale.magnitude, 1f));
             // Runs once. Checkpoint data and start point are wiped so the next level starts fresh,
             // then the cleared panel is shown.
             if (base.transform.localScale.x <= 0f) {

@@ -12,6 +12,8 @@ public class FlurryHandler : UnityEngine.MonoBehaviour {
         if (UnityEngine.Application.internetReachability == UnityEngine.NetworkReachability.NotReachable) {
             return;
         }
+        FlurryAndroid.onStartSession(mAPIKey);
+        mInitiated = true;
     }
     /// <summary>
     /// Events are only forwarded once mInitiated is set; until then they are dropped silently.

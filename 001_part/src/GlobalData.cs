@@ -222,9 +222,9 @@ public class GlobalData : UnityEngine.MonoBehaviour {
         if (IsPaused) {
             IsPaused = false;
         }
-        // Reports the scene being left, not the one being loaded.
-        if (UnityEngine.Application.loadedLevelName.Contains("world")) {
-            FlurryHandler.SendEvent("Started: " + UnityEngine.Application.loadedLevelName);
+        // Reports the level being loaded.
+        if (level.Contains("world")) {
+            FlurryHandler.SendEvent("Started: " + level);
         }
         UnityEngine.Application.LoadLevel("LoadingScreen");
     }

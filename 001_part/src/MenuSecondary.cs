@@ -1007,7 +1007,7 @@ public class MenuSecondary : MonoBehaviour
 		{
 			return true;
 		}
-		return LevelAvailble(world-1, 10);
+		return GlobalData.IsLevelCleared("world_" + (world - 1) + "_level_10");
 	}
 	/// <summary>
 	/// Is a level availble in a corresponding world

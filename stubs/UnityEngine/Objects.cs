@@ -95,6 +95,7 @@ namespace UnityEngine
             return components.FirstOrDefault(c => type.IsInstanceOfType(c) && !c.destroyed);
         }
         public T GetComponent<T>() where T : Component { return (T)GetComponent(typeof(T)); }
+        public T[] GetComponents<T>() where T : Component { return components.OfType<T>().Where(c => !c.destroyed).ToArray(); }
         public T GetComponentInChildren<T>() where T : Component { return transform.GetComponentInChildren<T>(); }
 
         public Renderer renderer { get { return GetComponent<Renderer>(); } }
