@@ -102,7 +102,7 @@ public static class Program
 		case "gizmos": Host.Gizmos(); break;
 		case "gui": foreach (DrawCall d in Host.Drawn) Console.WriteLine(d); break;
 		case "objects": foreach (GameObject g in Host.Objects.Where(g => g.active)) Console.WriteLine(Describe(g)); break;
-		case "find": Console.WriteLine(Describe(Find(w))); break;
+		case "find": Console.WriteLine(Describe(Find(new[] { w[0], string.Join(" ", w.Skip(1)) }))); break;
 		case "prefs": foreach (string p in PlayerPrefs.Dump()) Console.WriteLine(p); break;
 		default: throw new ArgumentException("unknown command: " + w[0]);
 		}
@@ -182,7 +182,9 @@ public static class Program
 			if (m == null) continue;
 			ParameterInfo[] ps = m.GetParameters();
 			if (args.Length > ps.Length) throw new ArgumentException(method + " takes " + ps.Length + " arguments");
-			Host.Send(b, method, args.Select((a, i) => Parse(a, ps[i].ParameterType)).ToArray());
+			object result = Host.Send(b, method, args.Select((a, i) => Parse(a, ps[i].ParameterType)).ToArray());
+			if (m.ReturnType != typeof(void))
+				Console.WriteLine(method + " returned " + result);
 			return;
 		}
 		throw new ArgumentException("no method " + method + " on " + g.name);

@@ -178,8 +178,10 @@ namespace UnityEngine
         }
 
         /// <summary>Calls a message if the behaviour has it; an exception is reported and the frame goes on.</summary>
-        internal static bool Call(MonoBehaviour b, string name, params object[] args)
+        internal static bool Call(MonoBehaviour b, string name, params object[] args) { return Call(b, name, args, out _); }
+        internal static bool Call(MonoBehaviour b, string name, object[] args, out object result)
         {
+            result = null;
             MethodInfo m = FindMethod(b.GetType(), name, args.Length);
             if (m == null) return false;
             object[] actual = m.GetParameters()
@@ -187,7 +189,7 @@ namespace UnityEngine
                 .ToArray();
             try
             {
-                m.Invoke(m.IsStatic ? null : b, actual);
+                result = m.Invoke(m.IsStatic ? null : b, actual);
             }
             catch (TargetInvocationException e)
             {
@@ -211,18 +213,18 @@ namespace UnityEngine
                 if (g.activeSelf && b.isEnabled && !b.destroyed && b.awoken) Call(b, name, args);
         }
 
+        /// <summary>Time.time is the game time at the start of the frame; it grows by deltaTime after it.</summary>
         internal static void Frame()
         {
             Time.frameCount++;
             Time.deltaTime = Time.fixedDeltaTime * Time.timeScale;
-            Time.time += Time.deltaTime;
             foreach (MonoBehaviour b in ActiveComponents<MonoBehaviour>())
             {
                 if (b.started || !b.isEnabled || !b.awoken || !b.owner.activeSelf || b.destroyed) continue;
                 b.started = true;
                 Call(b, "Start");
             }
-            foreach (var due in invokes.Where(i => i.time <= Time.time).ToList())
+            foreach (var due in invokes.Where(i => i.time <= Time.time + 0.0001f).ToList())
             {
                 invokes.Remove(due);
                 if (!due.target.destroyed && IsLive(due.target.owner)) Call(due.target, due.method);
@@ -249,6 +251,7 @@ namespace UnityEngine
                 Message(cam.gameObject, "OnPostRender");
             }
             Input.EndFrame();
+            Time.time += Time.deltaTime;
             FlushDestroys();
             if (pendingLoad >= 0) Load();
         }
@@ -289,7 +292,7 @@ namespace UnityEngine
         public Texture Texture;
         public override string ToString()
         {
-            if (Kind == "label") return "label \"" + Text + "\" " + Rect;
+            if (Kind == "label") return "label \"" + Text.Replace("\n", "\\n") + "\" " + Rect;
             if (Kind == "texture") return "texture " + (Texture == null ? "null" : Texture.name == "" ? "unnamed" : Texture.name) + " " + Rect;
             return "button " + Rect;
         }
@@ -417,10 +420,11 @@ namespace UnityEngine
             Engine.FlushDestroys();
         }
 
-        /// <summary>Calls a method of a behaviour by name with the given arguments, as a message or an RPC arrives.</summary>
-        public static bool Send(MonoBehaviour target, string method, object[] args)
+        /// <summary>Calls a method of a behaviour by name with the given arguments, as a message or an RPC arrives; returns its result.</summary>
+        public static object Send(MonoBehaviour target, string method, object[] args)
         {
-            return Engine.Call(target, method, args);
+            Engine.Call(target, method, args, out object result);
+            return result;
         }
         public static MethodInfo FindMethod(Type type, string method, int argCount) { return Engine.FindMethod(type, method, argCount); }
     }

@@ -392,7 +392,7 @@ namespace UnityEngine
             Reset();
             Host.Print("[network] disconnected");
         }
-        public static void RemoveRPCs(NetworkPlayer target, int group) { Host.Print("[network] RPCs of " + target.ipAddress + " removed"); }
+        public static void RemoveRPCs(NetworkPlayer target, int group) { Host.Print("[network] RPCs of a player removed"); }
         internal static void Reset()
         {
             peerType = NetworkPeerType.Disconnected;
