@@ -315,11 +315,11 @@ public class MenuTests
 		Host.Frame();
 		Assert.Contains("[analytics] session started for analytics-api-key", Host.Lines);
 		GlobalData.LoadLevel("world_1_level_1");
+		Assert.Contains("[analytics] Started: world_1_level_1", Host.Lines);
 		Host.Frame(2);
 		GlobalData.LoadLevel("MainMenu");
 		Host.Frame(2);
 		Assert.Single(Host.Lines, l => l.StartsWith("[analytics] Started:"));
-		Assert.Contains("[analytics] Started: world_1_level_1", Host.Lines);
 		Host.Load("Startup");
 		Host.Frame();
 		Assert.Single(Host.Lines, l => l.StartsWith("[analytics] session started"));
