@@ -3,8 +3,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>J8-J13 and J15: the ball, zones, rocks and webs, checkpoints, stars, level end, pause menu, creature sounds.</summary>
-public class LevelTests
+public class LevelTests : System.IDisposable
 {
+	public void Dispose() { Play.NoExceptions(); }
+
 	private static Transform Ball { get { return Play.Obj("Player").transform; } }
 	private static Rigidbody Body { get { return Play.Get<Rigidbody>("Player"); } }
 
@@ -38,7 +40,6 @@ public class LevelTests
 		Host.KeyDown(KeyCode.A);
 		Host.Frame(100);
 		Assert.True(Body.velocity.x < 0f);
-		Play.NoExceptions();
 	}
 
 	[Fact]
@@ -192,7 +193,6 @@ public class LevelTests
 		Assert.True(Play.Obj("Star2").active);
 		Assert.Equal(1, StarHandler.mStarsTaken);
 		Assert.Equal(6f, Ball.position.x);
-		Play.NoExceptions();
 	}
 
 	[Fact]

@@ -3,8 +3,10 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>J1-J7 and J23: startup ads, mode selection, both main menus, pickers, level loading, analytics.</summary>
-public class MenuTests
+public class MenuTests : System.IDisposable
 {
+	public void Dispose() { Play.NoExceptions(); }
+
 	private static bool Drawn(string texture) { return Host.Drawn.Any(d => d.Texture != null && d.Texture.name == texture); }
 	private static bool Label(string text) { return Host.Drawn.Any(d => d.Kind == "label" && d.Text == text); }
 
@@ -21,7 +23,6 @@ public class MenuTests
 		Host.Load("Startup");
 		Host.Frame(11);
 		Assert.Single(Host.Lines, l => l == "[ad] chartboost started for app google-play-app-id");
-		Play.NoExceptions();
 	}
 
 	[Fact]

@@ -26,7 +26,7 @@ public class Backgrounds : MonoBehaviour {
 			mManager.GetComponent<MeshRenderer>().material = mLQ;
 		}
 
-		mGameObjects = new GameObject[GlobalData.HQEnabled ? mNumOfBackgrounds : 1];
+		mGameObjects = new GameObject[mNumOfBackgrounds];
 	
 		float[] distances = new float[mDistances.Length];
 		for(int i = 0; i < mDistances.Length; i++)
@@ -55,7 +55,7 @@ public class Backgrounds : MonoBehaviour {
 		}
 		
 		// Adds layers farthest first; low quality creates only the nearest one.
-		for(int i = mGameObjects.Length-1; i >= 0; i--)
+		for(int i = (GlobalData.HQEnabled ? mNumOfBackgrounds : 1) - 1; i >= 0; i--)
 		{
 			AddBackground(order[i]);
 		}

@@ -194,7 +194,8 @@ namespace UnityEngine
             catch (TargetInvocationException e)
             {
                 Exception inner = e.InnerException;
-                MethodBase at = new StackTrace(inner).GetFrame(0)?.GetMethod();
+                MethodBase at = new StackTrace(inner).GetFrames().Select(f => f.GetMethod())
+                    .FirstOrDefault(m => m?.DeclaringType != null && m.DeclaringType.Assembly != typeof(object).Assembly);
                 Host.Print("[exception] " + inner.GetType().Name + ": " + inner.Message + " (" + b.GetType().Name + "." + name
                     + (at == null ? "" : ", at " + at.DeclaringType?.Name + "." + at.Name) + ")");
             }
