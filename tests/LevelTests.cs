@@ -313,6 +313,9 @@ public class LevelTests : System.IDisposable
 		Assert.True(Play.Obj("Button2").active && Play.Obj("Button4").active && Play.Obj("Button5").active && Play.Obj("LevelDisplay").active);
 		Assert.False(Play.Obj("Button3").active || Play.Obj("Button0").active);
 		Assert.Equal(400f, Play.Get<InGameGUIButton>("Button4").mScreenPos.y, 2);
+		Assert.Equal(new Vector3(240f, 680f, 8f), Play.Get<InGameGUIText>("LevelDisplay").mScreenPos);
+		Assert.Equal(new Vector3(192f, 40f, 8f), Play.Obj("GUIStar(Clone)").GetComponent<InGameGUITexture>().mScreenPos);
+		Assert.Equal(new Vector3(2f, 2f, 1f), Play.Obj("GUIStar(Clone)").transform.localScale);
 		Assert.Contains("[ad] banner", Host.Lines);
 		Play.Tap(240, 240);
 		Assert.False(GlobalData.IsPaused);

@@ -22,7 +22,7 @@ public class MenuTests : System.IDisposable
 		Assert.Equal("ModeSelection", Application.loadedLevelName);
 		Host.Load("Startup");
 		Host.Frame(11);
-		Assert.Single(Host.Lines, l => l == "[ad] chartboost started for app google-play-app-id");
+		Assert.Single(Host.Lines, l => l == "[ad] chartboost started for app google-play-app-id with signature google-play-app-signature");
 	}
 
 	[Fact]

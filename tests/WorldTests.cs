@@ -176,6 +176,15 @@ public class WorldTests : System.IDisposable
 		Assert.Equal(1f - 257f / 1024f, sprite.lowerLeftUV.y, 4);
 		Assert.Equal(new[] { 1f / 16f, 0f }, new[] { sprite.lowerLeftUV.x, (float)Play.Field<int>(flash, "mCurrentFrame") - 1 }, new FloatComparer());
 
+		Play.Start("world_1_level_2");
+		Play.Get<SpriteAnimation>("Star1Crystal").mAnimationInY = true;
+		Host.Frame();
+		Sprite crystal = SpriteOf("Star1Crystal");
+		float top = crystal.lowerLeftUV.y;
+		Play.Get<SpriteAnimation>("Star1Crystal").SetFrame(2);
+		Assert.Equal(top - 3f / 16f, crystal.lowerLeftUV.y, 4);
+		flash = Play.Get<SpriteAnimation>("Star1Flash");
+		sprite = SpriteOf("Star1Flash");
 		flash.SetAlpha(0.5f);
 		Assert.Equal(0.5f, sprite.color.a);
 		float full = sprite.width;
@@ -190,6 +199,7 @@ public class WorldTests : System.IDisposable
 		Host.Frame(13);
 		Assert.Equal(0f, sprite.width);
 
+		flash.SetAnimation(2, 3, 0.1f);
 		flash.RunAnimationOnce();
 		Host.Frame(20);
 		Assert.False(flash.gameObject.active);

@@ -37,7 +37,7 @@ public static class ChartboostAndroid
 {
 	public static void init(string appId, string appSignature, bool startSession)
 	{
-		Host.Print("[ad] chartboost started for app " + appId);
+		Host.Print("[ad] chartboost started for app " + appId + " with signature " + appSignature);
 	}
 
 	public static void showMoreApps() { Host.Print("[ad] more games"); }
