@@ -184,26 +184,27 @@ public static class Scenes
 		Add<ShowChartboostAd>(Go("ShowChartboostAd")).location = CBLocation.Default;
 	}
 
-	private static void MainMenu()
+	/// <summary>A main menu scene's common objects, and the menu's own object with its music.</summary>
+	private static GameObject MenuScene(string name)
 	{
 		MainCamera();
 		Versions();
 		GlobalDataObject();
-		GameObject g = Go("Menu");
+		GameObject g = Go(name);
 		Sound(g, "MenuMusic", 30f);
-		Menu menu = Add<Menu>(g);
+		return g;
+	}
+
+	private static void MainMenu()
+	{
+		Menu menu = Add<Menu>(MenuScene("Menu"));
 		menu.mLevelButtons = Blanks<Texture>("mLevelButtons", 20);
 		menu.mWorlds = Blanks<Texture>("mWorlds", 6);
 	}
 
 	private static void SecondaryMainMenu()
 	{
-		MainCamera();
-		Versions();
-		GlobalDataObject();
-		GameObject g = Go("MenuSecondary");
-		Sound(g, "MenuMusic", 30f);
-		MenuSecondary menu = Add<MenuSecondary>(g);
+		MenuSecondary menu = Add<MenuSecondary>(MenuScene("MenuSecondary"));
 		menu.mLite = O.Lite;
 		foreach (FieldInfo f in typeof(MenuSecondary).GetFields().Where(f => f.FieldType == typeof(GameObject)))
 			f.SetValue(menu, Go(f.Name.Substring(1)));
