@@ -324,7 +324,7 @@ public class WorldTests : System.IDisposable
 	public void SmallBehavioursKeepTheirRenderersTutorialHoldsTheBallAndCubeTurns()
 	{
 		StartLevel("world_1_level_1");
-		Assert.False(new[] { "PathCheckpoint", "BoesInEditor", "GravityZone", "WindZone", "FireZone" }.Any(n => Play.Get<Renderer>(n).enabled));
+		Assert.DoesNotContain(new[] { "PathCheckpoint", "BoesInEditor", "GravityZone", "WindZone", "FireZone" }, n => Play.Get<Renderer>(n).enabled);
 		Play.Get<Renderer>("Fog").enabled = false;
 		Host.Frame();
 		Assert.True(Play.Get<Renderer>("Fog").enabled);

@@ -17,7 +17,7 @@ public class SpriteManager : MonoBehaviour
 
 	public Sprite AddSprite(GameObject client, float width, float height, int leftPixelX, int bottomPixelY, int pixelWidth, int pixelHeight, bool billboarded)
 	{
-		Sprite sprite = new Sprite(this, client, billboarded);
+		Sprite sprite = new Sprite(this, client);
 		sprite.lowerLeftUV = PixelCoordToUVCoord(leftPixelX, bottomPixelY);
 		sprite.uvDimensions = PixelSpaceToUVSpace(pixelWidth, pixelHeight);
 		sprite.SetSizeXY(width, height);
@@ -64,13 +64,11 @@ public class Sprite
 	public bool hidden;
 	public readonly SpriteManager manager;
 	public readonly GameObject client;
-	public readonly bool billboarded;
 
-	public Sprite(SpriteManager manager, GameObject client, bool billboarded)
+	public Sprite(SpriteManager manager, GameObject client)
 	{
 		this.manager = manager;
 		this.client = client;
-		this.billboarded = billboarded;
 	}
 
 	public float width { get; private set; }

@@ -378,7 +378,7 @@ namespace UnityEngine
         public static void Move(float x, float y) { Input.pointer = new Vector2(x, Screen.height - y); }
         public static void Release() { Input.ReleasePointer(); }
         public static void KeyDown(KeyCode key) { Input.keys.Add(key); Input.keysDown.Add(key); }
-        public static void KeyUp(KeyCode key) { Input.keys.Remove(key); Input.keysUp.Add(key); }
+        public static void KeyUp(KeyCode key) { Input.keys.Remove(key); }
         public static void Tilt(Vector3 acceleration) { Input.acceleration = acceleration; }
 
         private static Collider PlayerCollider()

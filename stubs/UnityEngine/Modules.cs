@@ -7,8 +7,8 @@ using System.Linq;
 
 namespace UnityEngine
 {
-    public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android }
-    public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+    public enum RuntimePlatform { WindowsEditor, Android }
+    public enum NetworkReachability { NotReachable, ReachableViaLocalAreaNetwork }
 
     public static class Application
     {
@@ -54,7 +54,7 @@ namespace UnityEngine
         public static string deviceModel { get { return "Stand-in device"; } }
     }
 
-    public enum iPhoneGeneration { Unknown, iPhone, iPhone3G, iPhone3GS, iPhone4, iPad1Gen }
+    public enum iPhoneGeneration { Unknown, iPhone3G, iPhone3GS }
     public static class iPhoneSettings
     {
         public static iPhoneGeneration generation { get { return iPhoneGeneration.Unknown; } }
@@ -92,7 +92,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
     }
 
@@ -101,12 +100,12 @@ namespace UnityEngine
     {
         internal static bool held, down, up;
         internal static Vector2 pointer;
-        internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>(), keysUp = new HashSet<KeyCode>();
+        internal static readonly HashSet<KeyCode> keys = new HashSet<KeyCode>(), keysDown = new HashSet<KeyCode>();
 
         public static Vector3 mousePosition { get { return pointer; } }
         public static Vector3 acceleration { get; internal set; }
         public static int touchCount { get { return held ? 1 : 0; } }
-        public static Touch[] touches { get { return held ? new[] { new Touch { fingerId = 0, position = pointer } } : new Touch[0]; } }
+        public static Touch[] touches { get { return held ? new[] { new Touch { position = pointer } } : new Touch[0]; } }
         public static bool GetMouseButtonDown(int button) { return button == 0 && down; }
         public static bool GetMouseButton(int button) { return button == 0 && held; }
         public static bool GetMouseButtonUp(int button) { return button == 0 && up; }
@@ -128,7 +127,6 @@ namespace UnityEngine
         {
             down = up = false;
             keysDown.Clear();
-            keysUp.Clear();
         }
         internal static void Clear()
         {
@@ -140,7 +138,7 @@ namespace UnityEngine
         }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft, MiddleCenter }
 
     public class GUIStyleState
     {
@@ -276,7 +274,6 @@ namespace UnityEngine
         public Vector3 velocity { get; set; }
         public bool useGravity { get; set; } = true;
 
-        public void AddForce(Vector3 force) { mForce += force; }
         public void AddRelativeForce(Vector3 force) { mForce += transform.rotation * force; }
         public void AddRelativeForce(float x, float y, float z) { AddRelativeForce(new Vector3(x, y, z)); }
         public void Sleep() { mSleeping = true; }
@@ -291,10 +288,7 @@ namespace UnityEngine
         }
     }
 
-    public class Collider : Component
-    {
-        public bool isTrigger { get; set; }
-    }
+    public class Collider : Component { }
 
     public sealed class Collision
     {
@@ -364,7 +358,7 @@ namespace UnityEngine
         public string text { get; set; } = string.Empty;
     }
 
-    public enum NetworkPeerType { Disconnected, Server, Client, Connecting }
+    public enum NetworkPeerType { Disconnected, Server }
 
     public struct NetworkPlayer
     {

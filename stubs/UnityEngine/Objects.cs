@@ -58,7 +58,6 @@ namespace UnityEngine
         public string tag { get; set; } = "Untagged";
         public int layer { get; set; }
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, true) { }
         internal GameObject(string name, bool register)
         {
@@ -69,7 +68,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get { return mTransform; } }
-        public GameObject gameObject { get { return this; } }
 
         /// <summary>This object's own flag: OnEnable / OnDisable (and a first Awake) follow a change.</summary>
         public bool active
@@ -105,13 +103,11 @@ namespace UnityEngine
         public Camera camera { get { return GetComponent<Camera>(); } }
         public ParticleEmitter particleEmitter { get { return GetComponent<ParticleEmitter>(); } }
 
-        public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
-        public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
-        public void SendMessage(string methodName, object value, SendMessageOptions options)
+        public void SendMessage(string methodName, SendMessageOptions options)
         {
             bool received = false;
             foreach (MonoBehaviour b in components.OfType<MonoBehaviour>().ToList())
-                received |= Engine.Call(b, methodName, value == null ? new object[0] : new[] { value });
+                received |= Engine.Call(b, methodName);
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.Log("SendMessage " + methodName + " has no receiver! (" + name + ")");
         }
