@@ -61,7 +61,7 @@ namespace UnityEngine
             if (!IsLive(g) || building) return;
             foreach (Component c in g.components.ToList())
             {
-                if (!g.activeSelf || c.destroyed) { if (c is MonoBehaviour b && b.awoken && b.isEnabled) Call(b, "OnDisable"); }
+                if (!g.activeSelf) { if (c is MonoBehaviour b && b.awoken && b.isEnabled) Call(b, "OnDisable"); }
                 else if (!c.awoken) Wake(c);
                 else if (c is MonoBehaviour b && b.isEnabled) Call(b, "OnEnable");
             }
