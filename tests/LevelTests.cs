@@ -261,11 +261,11 @@ public class LevelTests : System.IDisposable
 		Host.Frame(30);
 		Assert.True(Play.Obj("Cleared").active);
 		Assert.Equal(0f, Time.timeScale);
-		Assert.Contains(Host.Drawn, d => d.Kind == "label" && d.Text == "Great");
-		Assert.Equal(3, Host.Drawn.Count(d => d.Texture != null && d.Texture.name == "mDarkCrystal"));
+		Assert.True(Play.Label("Great"));
+		Assert.Equal(3, Play.Textures("mDarkCrystal").Count());
 		Host.Frame(26);
 		Assert.Contains("[sound] mStarTakenSFX0", Host.Lines);
-		Assert.Equal(1, Host.Drawn.Count(d => d.Texture != null && d.Texture.name == "mCrystal"));
+		Assert.Single(Play.Textures("mCrystal"));
 		Play.Tap(400, 540);
 		Assert.True(Play.Obj("FadeOut(Clone)").active);
 		Host.Frame(52);
@@ -282,7 +282,7 @@ public class LevelTests : System.IDisposable
 		Assert.Equal(1, PlayerPrefs.GetInt("1_taken"));
 		Host.Frame(90);
 		Assert.Single(Host.Lines, l => l.StartsWith("[review] "));
-		Assert.DoesNotContain(Host.Drawn, d => d.Texture != null && d.Texture.name == "mMainMenu");
+		Assert.Empty(Play.Textures("mMainMenu"));
 		Play.Tap(40, 540);
 		Host.Frame(52);
 		Assert.Equal("world_1_level_10", Application.loadedLevelName);

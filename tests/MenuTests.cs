@@ -7,8 +7,7 @@ public class MenuTests : System.IDisposable
 {
 	public void Dispose() { Play.NoExceptions(); }
 
-	private static bool Drawn(string texture) { return Host.Drawn.Any(d => d.Texture != null && d.Texture.name == texture); }
-	private static bool Label(string text) { return Host.Drawn.Any(d => d.Kind == "label" && d.Text == text); }
+	private static bool Drawn(string texture) { return Play.Textures(texture).Any(); }
 
 	[Fact]
 	public void StartupCachesThreePlacementsThenOpensModeSelectionAndInitsChartboostOnce()
@@ -138,7 +137,7 @@ public class MenuTests : System.IDisposable
 
 		Play.Start("MainMenu", new Options { Free = true });
 		Host.Frame(2);
-		Assert.Contains(Host.Drawn, d => d.Texture != null && d.Texture.name == "mQuit" && d.Rect.y == 608);
+		Assert.Contains(Play.Textures("mQuit"), d => d.Rect.y == 608);
 		Play.Tap(240, 369);
 		Host.Frame();
 		Assert.Equal(new[] { "[ad] banner", "[ad] cross-promotion", "[ad] hidden" }, Host.Lines.Where(l => l.StartsWith("[ad]")));
@@ -151,7 +150,7 @@ public class MenuTests : System.IDisposable
 		Host.Frame(2);
 		Play.Tap(240, 369);
 		Host.Frame(15);
-		Assert.True(Drawn("mWorlds0") && Label("0 / 30"));
+		Assert.True(Drawn("mWorlds0") && Play.Label("0 / 30"));
 		Play.Tap(240, 300);
 		Host.Frame(26);
 		Play.Tap(80, 240);
@@ -176,13 +175,13 @@ public class MenuTests : System.IDisposable
 		Assert.True(Drawn("mWorlds4") && !Drawn("mWorlds1"));
 		PlayerPrefs.SetInt("world_1_level_10_cleared", 1);
 		Host.Frame();
-		Assert.True(Drawn("mWorlds1") && Label("2 / 30"));
+		Assert.True(Drawn("mWorlds1") && Play.Label("2 / 30"));
 
 		Menu.ToLevelSelect(2);
 		Host.Load("MainMenu");
 		Host.Frame(30);
 		Assert.True(Drawn("mLevelButtons0") && Drawn("mLevelButtons1") && Drawn("mLevelButtons12") && !Drawn("mLevelButtons2"));
-		Assert.Equal(2, Host.Drawn.Count(d => d.Texture != null && d.Texture.name == "mTakenStar"));
+		Assert.Equal(2, Play.Textures("mTakenStar").Count());
 		Play.Tap(240, 80);
 		Host.Frame(2);
 		Assert.Equal("world_2_level_2", Application.loadedLevelName);
@@ -223,8 +222,8 @@ public class MenuTests : System.IDisposable
 		Play.Tap(240, 169);
 		Host.Frame(15);
 		Assert.True(Drawn("mLevelButtons0") && Drawn("mLevelButtons1") && Drawn("mLevelButtons12") && Drawn("mLevelButtons16"));
-		Assert.Contains(Host.Drawn, d => d.Texture != null && d.Texture.name == "mLevelButtons16" && d.Rect.x == 160 && d.Rect.y == 320);
-		Assert.Equal(3, Host.Drawn.Count(d => d.Texture != null && d.Texture.name == "mTakenStar"));
+		Assert.Contains(Play.Textures("mLevelButtons16"), d => d.Rect.x == 160 && d.Rect.y == 320);
+		Assert.Equal(3, Play.Textures("mTakenStar").Count());
 		Play.Tap(240, 80);
 		Host.Frame(2);
 		Assert.Equal("lite_level_02", Application.loadedLevelName);

@@ -394,7 +394,7 @@ public class WorldTests : System.IDisposable
 		Host.Send(remote, "RPCTouchCount", new object[] { 1 });
 		Host.Send(remote, "RPCUpdateFinger", new object[] { 0, true, 10f, 20f });
 		Host.Frame();
-		Assert.Contains(Host.Drawn, d => d.Kind == "label" && d.Text == "IP Address: 127.0.0.1:25000");
+		Assert.True(Play.Label("IP Address: 127.0.0.1:25000"));
 		Assert.Contains(Host.Drawn, d => d.Kind == "label" && d.Text.StartsWith("Acceleration: (0.1, 0.2, 0.3)\n Touch count: 1\n(10.0, 20.0)\nNot set"));
 		Host.Send(remote, "OnPlayerDisconnected", new object[0]);
 		Assert.Equal(new[] { 0, 0 }, new[] { PhoneRemote.touchCount, PhoneRemote.touches.Count(t => t != null) });

@@ -202,11 +202,11 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Sends to every enabled, awake behaviour of an active object (started ones only for the loop's own messages).</summary>
-        internal static void Message(string name, bool startedOnly = true)
+        /// <summary>Sends one of the loop's own messages to every enabled, started behaviour of an active object.</summary>
+        internal static void Message(string name)
         {
             foreach (MonoBehaviour b in ActiveComponents<MonoBehaviour>())
-                if (b.owner.activeSelf && b.isEnabled && !b.destroyed && b.awoken && (b.started || !startedOnly)) Call(b, name);
+                if (b.owner.activeSelf && b.isEnabled && !b.destroyed && b.awoken && b.started) Call(b, name);
         }
         internal static void Message(GameObject g, string name, params object[] args)
         {
