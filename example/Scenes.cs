@@ -286,6 +286,7 @@ public static class Scenes
 			zone.AspectTime = 5f;
 			zone.mSFX = Blanks<AudioClip>("mSFX", 3);
 			zone.mParticles = Enumerable.Range(1, 3).Select(k => Child(z, zones[i] + "Particles" + k, typeof(ParticleEmitter))).ToArray();
+			zone.mSprite = Animation(z, zones[i] + "Sprite", 2, 6, true);
 		}
 		Add<GravityZone>(Go("GravityZone", typeof(MeshRenderer), typeof(Collider)).At(16f, 3f).Scale(2f, 2f)).gravity = new Vector3(0f, 2f, 0f);
 		GameObject windZone = Go("WindZone", typeof(MeshRenderer), typeof(Collider)).At(18f, 3f).Scale(2f, 2f);
@@ -431,6 +432,7 @@ public static class Scenes
 		Backgrounds backgrounds = tinted ? Add<BackgroundsWat>(g) : Add<Backgrounds>(g);
 		GameObject manager = Go(name + "Sprites", typeof(MeshRenderer));
 		Add<SpriteManager>(manager).material = Atlas(name + "Atlas", 1024);
+		backgrounds.mLQ = Atlas(name + "LQ", 1024);
 		backgrounds.mSpriteManagerPrefab = Host.Prefab(manager).GetComponent<SpriteManager>();
 		backgrounds.mEmptyObject = Prefab(name + "Layer");
 		backgrounds.mDistances = new[] { 30f, 20f, 10f, 5f };

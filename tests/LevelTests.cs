@@ -123,6 +123,8 @@ public class LevelTests : System.IDisposable
 	public void ModifierZoneGivesItsFormWhileTheBallStaysInside()
 	{
 		StartLevel();
+		Sprite ice = Play.Field<Sprite>(Play.Get<SpriteAnimation>("IceZoneSprite"), "mSprite");
+		Assert.Equal(new[] { 383f / 1024f, 1f - 385f / 1024f }, new[] { ice.lowerLeftUV.x, ice.lowerLeftUV.y });
 		Play.Key(KeyCode.W);
 		Host.Enter(Play.Obj("FireZone"));
 		Assert.Contains("[sound] mSFX0", Host.Lines);

@@ -251,8 +251,8 @@ public class WorldTests : System.IDisposable
 		Host.Load("world_1_level_1");
 		SpriteManager low = Play.Obj("BackgroundsSprites(Clone)").GetComponent<SpriteManager>();
 		Sprite only = Play.Field<List<Sprite>>(low, "mSprites").Single();
-		Assert.Equal(new[] { 5f, 42f, 43f }, new[] { only.position.z, only.width, only.height });
-		Assert.Equal("mLQ", low.material.name);
+		Assert.Equal(new[] { 5f, 42f, 43f, 514f / 1024f, 1f - 1022f / 1024f }, new[] { only.position.z, only.width, only.height, only.lowerLeftUV.x, only.lowerLeftUV.y });
+		Assert.Equal("BackgroundsLQ", low.material.name);
 		Assert.Equal(3f, low.transform.position.z);
 	}
 
@@ -378,7 +378,7 @@ public class WorldTests : System.IDisposable
 		Transform split = Play.Obj("Split Walls").transform;
 		List<Transform> pieces = Enumerable.Range(0, split.childCount).Select(split.GetChild).Where(t => t.name == "WallLong").ToList();
 		Assert.Equal(10f, pieces.Sum(t => t.localScale.x), 3);
-		Assert.All(pieces, t => Assert.InRange(t.localScale.x, 0.01f, 4f));
+		Assert.All(pieces, t => Assert.True(t.gameObject.active && t.localScale.x >= 0.01f && t.localScale.x <= 4f));
 		Assert.Contains(Enumerable.Range(0, split.childCount).Select(split.GetChild), t => t.name == "WallShort" && t.gameObject.active);
 	}
 

@@ -111,6 +111,7 @@ public class BlockSplitter : MonoBehaviour
 		while(!Reached)
 		{
 			GameObject g = Instantiate(mWalls[index], mWalls[index].transform.position, Quaternion.identity) as GameObject;
+			g.active = true;
 			
 			float due = Random.Range(1, 5);
 			
