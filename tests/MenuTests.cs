@@ -192,6 +192,13 @@ public class MenuTests : System.IDisposable
 		Play.Tap(240, 369);
 		Host.Frame(15);
 		Assert.True(Drawn("mWorlds1") && Drawn("mWorlds2"));
+		Play.Swipe(400, 100, 300);
+		Play.Swipe(400, 100, 300);
+		Play.Swipe(100, 400, 300);
+		Assert.Contains(Play.Textures("mWorlds1"), d => d.Rect.x == 80);
+		Play.Tap(240, 300);
+		Host.Frame();
+		Assert.Equal(2, Play.Field<int>(Play.Get<Menu>("Menu"), "mWorld"));
 	}
 
 	[Fact]
@@ -261,6 +268,9 @@ public class MenuTests : System.IDisposable
 		PlayerPrefs.SetInt("world_1_level_10_cleared", 1);
 		Host.Frame();
 		Assert.True(Play.Obj("World1").active);
+		Play.Swipe(400, 100, 300);
+		Play.Tap(240, 300);
+		Assert.Equal(2, Play.Field<int>(Play.Get<MenuSecondary>("MenuSecondary"), "mWorld"));
 	}
 
 	[Fact]

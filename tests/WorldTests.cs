@@ -183,6 +183,9 @@ public class WorldTests : System.IDisposable
 		float top = crystal.lowerLeftUV.y;
 		Play.Get<SpriteAnimation>("Star1Crystal").SetFrame(2);
 		Assert.Equal(top - 3f / 16f, crystal.lowerLeftUV.y, 4);
+		Play.Get<SpriteAnimation>("Star1Crystal").RunAnimation(2, 0, 3, 0.1f, 4, 1, 2, 0.2f);
+		Host.Frame(20);
+		Assert.Equal(1f - 257f / 1024f - 2f / 16f, crystal.lowerLeftUV.y, 4);
 		flash = Play.Get<SpriteAnimation>("Star1Flash");
 		sprite = SpriteOf("Star1Flash");
 		flash.SetAlpha(0.5f);
@@ -219,11 +222,14 @@ public class WorldTests : System.IDisposable
 	[Fact]
 	public void StaticSpritesGoToThreeDepthManagersOnTheFirstFrameWithTheirCells()
 	{
-		StartLevel();
+		Play.Start("world_1_level_2");
+		Play.Get<StaticSprite>("Boes2").mFrameHeight = 32;
+		Host.Frame(2);
 		Sprite boes = Play.Field<Sprite>(Play.Get<StaticSprite>("Boes1"), "mSprite");
 		Assert.Equal(-0.51f, boes.manager.transform.position.z, 4);
 		Assert.Equal(8, boes.manager.gameObject.layer);
-		Assert.Equal(0.51f, Play.Field<Sprite>(Play.Get<StaticSprite>("Boes2"), "mSprite").manager.transform.position.z, 4);
+		Sprite half = Play.Field<Sprite>(Play.Get<StaticSprite>("Boes2"), "mSprite");
+		Assert.Equal(new[] { 0.51f, 1f }, new[] { half.manager.transform.position.z, half.height }, new FloatComparer());
 		Assert.Equal(new[] { 191f / 2048f, 1f - 193f / 2048f, 127f / 2048f, 64f / 2048f, 1f, 1f },
 			new[] { boes.lowerLeftUV.x, boes.lowerLeftUV.y, boes.uvDimensions.x, boes.uvDimensions.y, boes.width, boes.height });
 		Play.Obj("Boes1").active = false;
@@ -261,8 +267,12 @@ public class WorldTests : System.IDisposable
 	{
 		StartLevel();
 		Assert.NotNull(Play.Get<FadeScreen>("FadeIn"));
+		Texture fade = Host.Drawn.Single().Texture;
+		Host.Frame();
+		Assert.Same(fade, Host.Drawn.Single().Texture);
 		Host.Frame(25);
 		Assert.Null(Play.Get<FadeScreen>("FadeIn"));
+		Assert.True(fade == null);
 
 		Play.Start("WorldTransistion2");
 		Host.Frame();
@@ -348,6 +358,14 @@ public class WorldTests : System.IDisposable
 		Host.Frame(50);
 		Assert.Equal(angle + 15f, cube.rotation.eulerAngles.z, 2);
 
+		ButtonRect button = new ButtonRect(100, 200, 80, 40);
+		Host.Send(Play.Obj("ButtonConfirmer").GetComponent<MonoBehaviour>(), "Pulse", new object[] { button });
+		Host.Frame(6);
+		Assert.Equal(new[] { 140f, 220f }, new[] { button.x + button.width / 2, button.y + button.height / 2 }, new FloatComparer());
+		Assert.True(button.width > 85f);
+		Host.Frame(10);
+		Assert.Equal(new Rect(100, 200, 80, 40), button.Rect);
+
 		Play.Start("Startup");
 		Host.Frame();
 		Assert.True(Play.Obj("GameCenterHandler").active && Play.Obj("GameMenu").active && Play.Obj("ResetAtBootup").active);
@@ -369,6 +387,7 @@ public class WorldTests : System.IDisposable
 		CappedFollow2D follow = Play.Get<CappedFollow2D>("MainCamera");
 		Assert.Equal(new[] { -3.5f, 7.5f, -2.5f, -0.5f }, new[] { follow.minX, follow.maxX, follow.minY, follow.maxY });
 
+		Play.Obj("WallLong").transform.rotation = Quaternion.Euler(new Vector3(0f, 0f, 90f));
 		Play.Get<BlockSplitter>("Splitter").Split = true;
 		Host.Gizmos();
 		GameObject old = Play.Obj("Old Walls");
@@ -379,6 +398,8 @@ public class WorldTests : System.IDisposable
 		List<Transform> pieces = Enumerable.Range(0, split.childCount).Select(split.GetChild).Where(t => t.name == "WallLong").ToList();
 		Assert.Equal(10f, pieces.Sum(t => t.localScale.x), 3);
 		Assert.All(pieces, t => Assert.True(t.gameObject.active && t.localScale.x >= 0.01f && t.localScale.x <= 4f));
+		Assert.All(pieces, t => Assert.Equal(new[] { 8f, 90f }, new[] { t.position.x, t.rotation.eulerAngles.z }, new FloatComparer()));
+		Assert.Equal(-8f, pieces.Min(t => t.position.y - t.localScale.x / 2), 3);
 		Assert.Contains(Enumerable.Range(0, split.childCount).Select(split.GetChild), t => t.name == "WallShort" && t.gameObject.active);
 	}
 

@@ -92,8 +92,9 @@ public class BlockSplitter : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// Cuts along x when it is over 4, otherwise along y. Pieces have random whole lengths of 1..4,
-	/// and the last is trimmed to fit: a length of 10 might give 4, 3, 3.
+	/// Cuts along the wall's own x when it is over 4, otherwise along its y; pieces keep its rotation.
+	/// Pieces have random whole lengths of 1..4, and the last is trimmed to fit: a length of 10 might
+	/// give 4, 3, 3.
 	/// </summary>
 	void SplitWall(int index)
 	{
@@ -103,14 +104,14 @@ public class BlockSplitter : MonoBehaviour
 		
 		float curv = 0;
 		
-		Vector3 dir = splitOnX ? Vector3.right * mWalls[index].transform.localScale.x : Vector3.up * mWalls[index].transform.localScale.y;
+		Vector3 dir = mWalls[index].transform.rotation * (splitOnX ? Vector3.right * mWalls[index].transform.localScale.x : Vector3.up * mWalls[index].transform.localScale.y);
 		
 		Vector3 start = mWalls[index].transform.position - dir / 2;
 		float target = dir.magnitude;
 		
 		while(!Reached)
 		{
-			GameObject g = Instantiate(mWalls[index], mWalls[index].transform.position, Quaternion.identity) as GameObject;
+			GameObject g = Instantiate(mWalls[index], mWalls[index].transform.position, mWalls[index].transform.rotation) as GameObject;
 			g.active = true;
 			
 			float due = Random.Range(1, 5);
@@ -126,8 +127,8 @@ public class BlockSplitter : MonoBehaviour
 					g.transform.localScale.z);
 			
 			g.transform.position = start + 
-						(splitOnX ? Vector3.right : Vector3.up) * curv + 
-						(splitOnX ? Vector3.right : Vector3.up) * due / 2;
+						dir.normalized * curv + 
+						dir.normalized * due / 2;
 			
 			curv += due;
 			

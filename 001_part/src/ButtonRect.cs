@@ -106,8 +106,8 @@ internal class ButtonConfirmer : MonoBehaviour
             mCurrentRect.width = mStartRect.width * pulse;
             mCurrentRect.height = mStartRect.height * pulse;
 
-            mCurrentRect.x = mStartRect.x - mStartRect.x * pulse / 2;
-            mCurrentRect.y = mStartRect.y - mStartRect.y * pulse / 2;
+            mCurrentRect.x = mStartRect.x - mStartRect.width * (pulse - 1) / 2;
+            mCurrentRect.y = mStartRect.y - mStartRect.height * (pulse - 1) / 2;
 
         }
     }

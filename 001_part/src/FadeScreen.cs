@@ -2,10 +2,12 @@ public class FadeScreen : UnityEngine.MonoBehaviour {
     public float mFadeSpeed = 2f;
     public bool mFadeIn = true;
     private float mTime = 1f;
+    private UnityEngine.Texture2D mTexture;
     public FadeScreen() {
     }
     private void Start() {
         mTime = 1f;
+        mTexture = new UnityEngine.Texture2D(1, 1);
     }
     /// <summary>
     /// mTime falls from 1 to 0 in 1/mFadeSpeed seconds (0.5 s at 2). A fade-in removes itself at
@@ -18,11 +20,13 @@ public class FadeScreen : UnityEngine.MonoBehaviour {
         }
     }
     private void OnGUI() {
-        UnityEngine.Texture2D texture = new UnityEngine.Texture2D(1, 1);
         // Sqrt eases the alpha; fade-out uses 1 - mTime so it darkens instead.
         UnityEngine.Color color = new UnityEngine.Color(0f, 0f, 0f, UnityEngine.Mathf.Sqrt(!mFadeIn ? 1f - mTime : mTime));
-        texture.SetPixel(0, 0, color);
-        texture.Apply();
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)GlobalData.ScreenX, 0f, (float)GlobalData.ScreenWidth, (float)UnityEngine.Screen.height), texture);
+        mTexture.SetPixel(0, 0, color);
+        mTexture.Apply();
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)GlobalData.ScreenX, 0f, (float)GlobalData.ScreenWidth, (float)UnityEngine.Screen.height), mTexture);
+    }
+    private void OnDestroy() {
+        UnityEngine.Object.Destroy(mTexture);
     }
 }

@@ -33,7 +33,7 @@ public class GUILevelCleared : UnityEngine.MonoBehaviour {
     private void Start() {
         AchievementSystem.CheckCrystals();
         // Pad devices get the pad font and the smaller corner rect.
-        mIsPad = UnityEngine.SystemInfo.deviceModel == "iPad";
+        mIsPad = UnityEngine.SystemInfo.deviceModel.StartsWith("iPad");
         mStartDelay = 0.5f;
         // 0 is the panel, a square sized by the smaller of viewport width and screen height,
         // placed a tenth of the way down. 1 is the rating label. 2, 3 and 4 are Next, Main Menu

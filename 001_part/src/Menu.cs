@@ -672,7 +672,7 @@ public class Menu : MonoBehaviour
 			// quarter of the screen are ignored.
 			if (mousePosition.y > (Screen.height/4))
 			{
-				mSlideStartX = mWorldX;
+				mSlideStartX = Input.mousePosition.x - (mWorldX - mStartWorldX);
 				mStartPos = Input.mousePosition;
 				mSlide = Input.mousePosition.x - mSlideStartX;
 				mWorldX = mStartWorldX + mSlide;

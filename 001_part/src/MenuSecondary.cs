@@ -192,8 +192,8 @@ public class MenuSecondary : MonoBehaviour
 	/// </summary>
 	float mWaitClickTimer = 0.5f;
 	/// <summary>
-	/// X of the first mouse position
-	/// a slide is the distance mouse is dragged horizontally
+	/// X of the first mouse position, less the cards' offset from their start position
+	/// a slide is the distance mouse is dragged horizontally, added to that offset
 	/// </summary>
 	float mSlideStartX;
 	/// <summary>
@@ -942,7 +942,7 @@ public class MenuSecondary : MonoBehaviour
 		}
 		if (Input.GetMouseButtonDown(0))//When we press down the begin drag position is set
 		{
-			mSlideStartX = mWorldX;
+			mSlideStartX = Input.mousePosition.x - (mWorldX - mStartWorldX);
 			mStartPos = Input.mousePosition;
 			mSlide = Input.mousePosition.x - mSlideStartX;
 			mWorldX = mStartWorldX + mSlide;

@@ -82,11 +82,12 @@ public class SpriteAnimation : MonoBehaviour
 	
 	public void SetGrowth(float time, float scale, bool disableAfterPulse)
 	{
-		// Starts at 1/scale of full size and grows linearly to full in time seconds. With mScaleX
-		// 2, scale 4 and time 0.5, it starts at 0.5 and grows 3 per second. time must be above 0.
+		// Starts at 1/scale of full size and grows (shrinks, for scale below 1) linearly to full in
+		// |time| seconds. With mScaleX 2, scale 4 and time 0.5, it starts at 0.5 and grows 3 per
+		// second.
 		mCurScaleX = mScaleX / scale;
 		mCurScaleY = mScaleY / scale;
-		mScaleGrowth = Mathf.Abs(mScaleX - mCurScaleX) / time;
+		mScaleGrowth = (mScaleX - mCurScaleX) / Mathf.Abs(time);
 		// When set, size drops to 0 once full size is reached; the object stays active.
 		mDisableAfterGrow = disableAfterPulse;
 	}
@@ -253,6 +254,7 @@ public class SpriteAnimation : MonoBehaviour
 		mFrameY = Mathf.Min(mFrameY + 1, 2048);
 		// mFrameX must already be in pixels, as set by SetSprite or SetStaticFrame.
 		mSprite.lowerLeftUV = mSprite.manager.PixelCoordToUVCoord(mFrameX, mFrameY);
+		mStartFrameX = mAnimationInY ? mSprite.lowerLeftUV.y : mSprite.lowerLeftUV.x;
 		mSprite.Transform();
 	}
 	

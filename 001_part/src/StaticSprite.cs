@@ -25,7 +25,7 @@ public class StaticSprite : MonoBehaviour
 		mFrameX = Mathf.Max(mFrameX - ((mFrameWidth != 128) ? 1 : 2), 0);
 		mScaleX *= (float)64 / (float)mFrameWidth;
 		mScaleY *= (float)64 / (float)mFrameHeight;
-		mSprite = manager.AddSprite(gameObject, (Mathf.Ceil((float)mFrameWidth/64f) * mScaleX), (mFrameHeight/64 * mScaleY), mFrameX + 1, mFrameY, mFrameWidth - 1, mFrameHeight, true);
+		mSprite = manager.AddSprite(gameObject, (Mathf.Ceil((float)mFrameWidth/64f) * mScaleX), ((float)mFrameHeight/64f * mScaleY), mFrameX + 1, mFrameY, mFrameWidth - 1, mFrameHeight, true);
 		// Runs the callbacks by hand, since they may have fired before mSprite existed.
 		if(gameObject.active)
 			OnEnable();

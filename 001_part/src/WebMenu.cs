@@ -20,6 +20,7 @@ public class WebMenu : MonoBehaviour
 	
 	void Start () 
 	{
+		blackTexture = new Texture2D(1, 1);
 		mGUIInitiated = false;
 		mScreenRect = new Rect(0, 0, Screen.width, Screen.height);
 		mWispRect = new Rect(0, Screen.height/2, 64, 64);
@@ -75,13 +76,13 @@ public class WebMenu : MonoBehaviour
 	private bool mGUIInitiated = false;
 	private bool doLevelLoad = false;
 	private string levelToLoad = string.Empty;
+	private Texture2D blackTexture;
 	void OnGUI () 
 	{
 		// Once a level is picked, each GUI pass only covers the screen in black and asks for the
 		// load.
 		if(doLevelLoad)
 		{
-			Texture2D blackTexture = new Texture2D(1, 1);
 			blackTexture.SetPixels(new Color[]{new Color(0, 0, 0, 1)});
 			blackTexture.Apply();
 			GUI.DrawTexture(new Rect(0, 0, Screen.width, Screen.height), blackTexture);

@@ -8,7 +8,7 @@ public partial class Test : MonoBehaviour {
   /// centerx is taken once, here, so a later resize or orientation change leaves the buttons placed
   /// for the old width.
   /// </summary>
-  public Test() => centerx = Screen.width / 2;
+  public virtual void Awake() => centerx = Screen.width / 2;
 
   public virtual void OnGUI() {
     // Each button is 100 wide; x = centerx - 50 centres this one, e.g. 320 on a 640-wide screen
