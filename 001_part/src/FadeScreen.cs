@@ -24,7 +24,7 @@ public class FadeScreen : UnityEngine.MonoBehaviour {
         UnityEngine.Color color = new UnityEngine.Color(0f, 0f, 0f, UnityEngine.Mathf.Sqrt(!mFadeIn ? 1f - mTime : mTime));
         mTexture.SetPixel(0, 0, color);
         mTexture.Apply();
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect((float)GlobalData.ScreenX, 0f, (float)GlobalData.ScreenWidth, (float)UnityEngine.Screen.height), mTexture);
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(GlobalData.ScreenX, 0f, GlobalData.ScreenWidth, UnityEngine.Screen.height), mTexture);
     }
     private void OnDestroy() {
         UnityEngine.Object.Destroy(mTexture);

@@ -6,6 +6,6 @@ public class FinalWebScene : UnityEngine.MonoBehaviour {
     /// Covers the full screen, not just the camera viewport used elsewhere.
     /// </summary>
     private void OnGUI() {
-        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0f, 0f, (float)UnityEngine.Screen.width, (float)UnityEngine.Screen.height), mTexture);
+        UnityEngine.GUI.DrawTexture(new UnityEngine.Rect(0f, 0f, UnityEngine.Screen.width, UnityEngine.Screen.height), mTexture);
     }
 }

@@ -41,20 +41,20 @@ public class GUILevelCleared : UnityEngine.MonoBehaviour {
         // crystals, and 8 and 9 sit in the bottom-left corner. For example, 320x480 with a full
         // viewport gives a 320x320 panel at y 48 and buttons 106 by 53.
         mRects = new UnityEngine.Rect[10];
-        mRects[0] = new UnityEngine.Rect((float)GlobalData.ScreenX, (float)(UnityEngine.Screen.height / 10), (float)UnityEngine.Mathf.Min(GlobalData.ScreenWidth, UnityEngine.Screen.height), (float)UnityEngine.Mathf.Min(GlobalData.ScreenWidth, UnityEngine.Screen.height));
-        mRects[1] = new UnityEngine.Rect((float)GlobalData.ScreenX, mRects[0].y + mRects[0].height / 4f, mRects[0].width, mRects[0].height / 4f);
-        mRects[2] = new UnityEngine.Rect((float)(GlobalData.ScreenX + GlobalData.ScreenWidth / 3 * 2), mRects[0].y + mRects[0].height - UnityEngine.Screen.height / 15, (float)(GlobalData.ScreenWidth / 3), GlobalData.ScreenWidth / 3 / 2f);
-        mRects[3] = new UnityEngine.Rect((float)(GlobalData.ScreenX + GlobalData.ScreenWidth / 3), mRects[0].y + mRects[0].height, (float)(GlobalData.ScreenWidth / 3), GlobalData.ScreenWidth / 3 / 2f);
-        mRects[4] = new UnityEngine.Rect((float)GlobalData.ScreenX, mRects[0].y + mRects[0].height - UnityEngine.Screen.height / 15, (float)(GlobalData.ScreenWidth / 3), GlobalData.ScreenWidth / 3 / 2f);
+        mRects[0] = new UnityEngine.Rect(GlobalData.ScreenX, UnityEngine.Screen.height / 10, UnityEngine.Mathf.Min(GlobalData.ScreenWidth, UnityEngine.Screen.height), UnityEngine.Mathf.Min(GlobalData.ScreenWidth, UnityEngine.Screen.height));
+        mRects[1] = new UnityEngine.Rect(GlobalData.ScreenX, mRects[0].y + mRects[0].height / 4f, mRects[0].width, mRects[0].height / 4f);
+        mRects[2] = new UnityEngine.Rect(GlobalData.ScreenX + GlobalData.ScreenWidth / 3 * 2, mRects[0].y + mRects[0].height - UnityEngine.Screen.height / 15, GlobalData.ScreenWidth / 3, GlobalData.ScreenWidth / 3 / 2f);
+        mRects[3] = new UnityEngine.Rect(GlobalData.ScreenX + GlobalData.ScreenWidth / 3, mRects[0].y + mRects[0].height, GlobalData.ScreenWidth / 3, GlobalData.ScreenWidth / 3 / 2f);
+        mRects[4] = new UnityEngine.Rect(GlobalData.ScreenX, mRects[0].y + mRects[0].height - UnityEngine.Screen.height / 15, GlobalData.ScreenWidth / 3, GlobalData.ScreenWidth / 3 / 2f);
         mRects[5] = new UnityEngine.Rect(GlobalData.ScreenX + mRects[0].width / 4f - mRects[0].width / 10f, mRects[0].y + mRects[0].height / 3f * 1.75f, mRects[0].width / 5f, mRects[0].width / 5f);
         mRects[6] = new UnityEngine.Rect(GlobalData.ScreenX + mRects[0].width / 2f - mRects[0].width / 10f, mRects[0].y + mRects[0].height / 3f * 1.9f, mRects[0].width / 5f, mRects[0].width / 5f);
         mRects[7] = new UnityEngine.Rect(GlobalData.ScreenX + mRects[0].width / 4f * 3f - mRects[0].width / 10f, mRects[0].y + mRects[0].height / 3f * 1.75f, mRects[0].width / 5f, mRects[0].width / 5f);
         if (!mIsPad) {
-            mRects[8] = new UnityEngine.Rect((float)(UnityEngine.Screen.width / 18), (float)(UnityEngine.Screen.height - 2 * (UnityEngine.Screen.width / 9)), (float)(UnityEngine.Screen.width / 5), (float)(UnityEngine.Screen.width / 5));
+            mRects[8] = new UnityEngine.Rect(UnityEngine.Screen.width / 18, UnityEngine.Screen.height - 2 * (UnityEngine.Screen.width / 9), UnityEngine.Screen.width / 5, UnityEngine.Screen.width / 5);
         } else {
-            mRects[8] = new UnityEngine.Rect((float)(UnityEngine.Screen.width / 18), (float)(UnityEngine.Screen.height - UnityEngine.Screen.width / 9), (float)(UnityEngine.Screen.width / 10), (float)(UnityEngine.Screen.width / 10));
+            mRects[8] = new UnityEngine.Rect(UnityEngine.Screen.width / 18, UnityEngine.Screen.height - UnityEngine.Screen.width / 9, UnityEngine.Screen.width / 10, UnityEngine.Screen.width / 10);
         }
-        mRects[9] = new UnityEngine.Rect((float)(UnityEngine.Screen.width / 9 + UnityEngine.Screen.width / 9), (float)(UnityEngine.Screen.height - UnityEngine.Screen.width / 9), (float)(UnityEngine.Screen.width / 10), (float)(UnityEngine.Screen.width / 10));
+        mRects[9] = new UnityEngine.Rect(UnityEngine.Screen.width / 9 + UnityEngine.Screen.width / 9, UnityEngine.Screen.height - UnityEngine.Screen.width / 9, UnityEngine.Screen.width / 10, UnityEngine.Screen.width / 10);
     }
     /// <summary>
     /// EndPortal.Start passes its target level here before the panel is activated.

@@ -26,7 +26,7 @@ public class InGameGUIButton : MonoBehaviour {
 		mRect.width = (0.12f * this.transform.localScale.x);
 		// Height is scaled by aspect so the hit box is square on screen. Width 0.12 at 800x480
 		// gives height 0.2.
-		mRect.height = ((0.12f * this.transform.localScale.y) * ((float)GlobalData.ScreenWidth / (float)Screen.height));
+		mRect.height = ((0.12f * this.transform.localScale.y) * ((float)GlobalData.ScreenWidth / Screen.height));
 		// The rect is built from normalized mScreenPos, before it is converted to pixels below.
 		mRect.x = (2f * Camera.main.rect.x) + mScreenPos.x - (mRect.width / 2f);
 		mRect.y = mScreenPos.y - (mRect.height / 2f);
@@ -36,7 +36,7 @@ public class InGameGUIButton : MonoBehaviour {
 			
 		Camera.main.transform.position = new Vector3(1f, 1f, 1f);
 			
-		Vector3 orgWorldScale = Camera.main.ScreenToWorldPoint(new Vector3((float)GlobalData.ScreenWidth, (float)Screen.height, 0f));
+		Vector3 orgWorldScale = Camera.main.ScreenToWorldPoint(new Vector3(GlobalData.ScreenWidth, Screen.height, 0f));
 			
 		Camera.main.transform.position = camPrev;
 			
@@ -45,8 +45,8 @@ public class InGameGUIButton : MonoBehaviour {
 			
 		this.transform.localScale = orgScale;
 		
-		mScreenPos.x *= (float)GlobalData.ScreenWidth;
-		mScreenPos.y *= (float)Screen.height;
+		mScreenPos.x *= GlobalData.ScreenWidth;
+		mScreenPos.y *= Screen.height;
 		mScreenPos.x += GlobalData.ScreenX;
 		this.transform.position = Camera.main.ScreenToWorldPoint(mScreenPos);
 	} // End of Start

@@ -33,7 +33,7 @@ public class InGameGUIText : MonoBehaviour {
         // scale against. It is restored straight after.
         Camera.main.transform.position = new Vector3(1f, 1f, 1f);
 
-        Vector3 orgWorldScale = Camera.main.ScreenToWorldPoint(new Vector3((float)GlobalData.ScreenWidth, (float)Screen.height, 0f));
+        Vector3 orgWorldScale = Camera.main.ScreenToWorldPoint(new Vector3(GlobalData.ScreenWidth, Screen.height, 0f));
 
         Camera.main.transform.position = camPrev;
 
@@ -42,8 +42,8 @@ public class InGameGUIText : MonoBehaviour {
 
         this.transform.localScale = orgScale;
 
-        mScreenPos.x *= (float)GlobalData.ScreenWidth;
-        mScreenPos.y *= (float)Screen.height;
+        mScreenPos.x *= GlobalData.ScreenWidth;
+        mScreenPos.y *= Screen.height;
         // Unlike the button and texture, no GlobalData.ScreenX offset is added here.
         this.transform.position = Camera.main.ScreenToWorldPoint(mScreenPos);
 	} // End of Start

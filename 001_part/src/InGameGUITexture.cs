@@ -21,7 +21,7 @@ public class InGameGUITexture : MonoBehaviour {
 
         Camera.main.transform.position = new Vector3(1f, 1f, 1f);
 
-        Vector3 orgWorldScale = Camera.main.ScreenToWorldPoint(new Vector3((float)GlobalData.ScreenWidth, (float)Screen.height, 0f));
+        Vector3 orgWorldScale = Camera.main.ScreenToWorldPoint(new Vector3(GlobalData.ScreenWidth, Screen.height, 0f));
 
         Camera.main.transform.position = camPrev;
 
@@ -30,8 +30,8 @@ public class InGameGUITexture : MonoBehaviour {
 
         this.transform.localScale = orgScale;
 
-        mScreenPos.x *= (float)GlobalData.ScreenWidth;
-        mScreenPos.y *= (float)Screen.height;
+        mScreenPos.x *= GlobalData.ScreenWidth;
+        mScreenPos.y *= Screen.height;
 		// The pixel offset is added after scaling to screen size.
 		mScreenPos.x += GlobalData.ScreenX;
         this.transform.position = Camera.main.ScreenToWorldPoint(mScreenPos);

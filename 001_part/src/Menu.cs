@@ -99,7 +99,7 @@ public class Menu : MonoBehaviour
 			mState = MenuState.LevelSelection;
 		}
 		Menu.mToLevelSelect = false;
-		mRBG = new ButtonRect(0.0f, 0.0f, (float)GlobalData.ScreenWidth, (float)Screen.height);
+		mRBG = new ButtonRect(0.0f, 0.0f, GlobalData.ScreenWidth, Screen.height);
 		CreateMainMenu();
 		CreateLevelSelection();
 		CreateCredits();
@@ -116,11 +116,11 @@ public class Menu : MonoBehaviour
 		mRMainMenu = new ButtonRect[10];
 		mRMainMenu[1] = new ButtonRect();
 		mRMainMenu[1].y = 0.0f;
-		mRMainMenu[1].height = (float) (2*(Screen.height/6));
+		mRMainMenu[1].height = 2*(Screen.height/6);
 		mRMainMenu[1].width = mRMainMenu[1].height;
 		mRMainMenu[1].x = GlobalData.ScreenWidth/2 - mRMainMenu[1].width/2f;
 
-		sBottomY += (float) (Screen.height/4) + 5f;
+		sBottomY += Screen.height/4 + 5f;
 
 		mRMainMenu[0] = new ButtonRect();
 		if (!VersionSettings.IsLite)
@@ -178,18 +178,18 @@ public class Menu : MonoBehaviour
 		mRMainMenu[7].height *= 1.5f;
 
 		//Middle
-		mRMainMenu[4] = new ButtonRect((float) (GlobalData.ScreenWidth/2 - GlobalData.ScreenWidth/8), (float) (Screen.height/2 + Screen.height/7.5f), (float) (GlobalData.ScreenWidth/4), (float) (GlobalData.ScreenWidth/8));
+		mRMainMenu[4] = new ButtonRect(GlobalData.ScreenWidth/2 - GlobalData.ScreenWidth/8, Screen.height/2 + Screen.height/7.5f, GlobalData.ScreenWidth/4, GlobalData.ScreenWidth/8);
 		sBottomY += Screen.height/4 + 5;
 
 		//Bottom, left
 		if (VersionSettings.IsFree)
 		{
 			// The free edition puts Quit level with the quality toggle.
-			mRMainMenu[5] = new ButtonRect((float) (GlobalData.ScreenWidth/16), mRMainMenu[7].y, (float) (GlobalData.ScreenWidth/4), (float) (GlobalData.ScreenWidth/8));
+			mRMainMenu[5] = new ButtonRect(GlobalData.ScreenWidth/16, mRMainMenu[7].y, GlobalData.ScreenWidth/4, GlobalData.ScreenWidth/8);
 		}
 		else
 		{
-			mRMainMenu[5] = new ButtonRect((float) (GlobalData.ScreenWidth/16), sBottomY, (float) (GlobalData.ScreenWidth/4), (float) (GlobalData.ScreenWidth/8));
+			mRMainMenu[5] = new ButtonRect(GlobalData.ScreenWidth/16, sBottomY, GlobalData.ScreenWidth/4, GlobalData.ScreenWidth/8);
 		}
 
 		mRMainMenu[8] = new ButtonRect();
@@ -198,7 +198,7 @@ public class Menu : MonoBehaviour
 		mRMainMenu[8].x = GlobalData.ScreenWidth - mRMainMenu[8].width;
 		mRMainMenu[8].y = 0f;
 
-		mRMainMenu[9] = new ButtonRect((float) (GlobalData.ScreenWidth/2) - (float) (GlobalData.ScreenWidth/6) , mRMainMenu[0].y + mRMainMenu[0].height + 15f, (float) (GlobalData.ScreenWidth/3), (float) (GlobalData.ScreenWidth/6));
+		mRMainMenu[9] = new ButtonRect(GlobalData.ScreenWidth/2 - GlobalData.ScreenWidth/6 , mRMainMenu[0].y + mRMainMenu[0].height + 15f, GlobalData.ScreenWidth/3, GlobalData.ScreenWidth/6);
 	}
 
 	private void CreateIOSMainMenu() 
@@ -211,7 +211,7 @@ public class Menu : MonoBehaviour
 		mRMainMenu = new ButtonRect[11];
 		mRMainMenu[1] = new ButtonRect();
 		mRMainMenu[1].y = 0.0f;
-		mRMainMenu[1].height = (float) (2*(Screen.height/6));
+		mRMainMenu[1].height = 2*(Screen.height/6);
 		mRMainMenu[1].width = mRMainMenu[1].height;
 		mRMainMenu[1].x = GlobalData.ScreenWidth/2 - mRMainMenu[1].width/2f;
 
@@ -339,7 +339,7 @@ public class Menu : MonoBehaviour
 	{
 		mRCredits = new ButtonRect[4];
 
-		mRCredits[0] = new ButtonRect(0f, 0f, (float) Screen.width, (float) Screen.height);
+		mRCredits[0] = new ButtonRect(0f, 0f, Screen.width, Screen.height);
 
 		mRCredits[1] = new ButtonRect();
 		mRCredits[1].width = GlobalData.ScreenWidth/5;

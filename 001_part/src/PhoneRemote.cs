@@ -58,8 +58,8 @@ public class PhoneRemote : MonoBehaviour
 		if(!Application.isEditor) return;
 		if(Network.peerType == NetworkPeerType.Disconnected )
 		{
-            // The integer division happens before the cast, so sizes drop fractions.
-            if (GUI.Button(new Rect(0f, (float)(Screen.height / 10), (float)(GlobalData.ScreenWidth / 5), (float)(Screen.height / 10)), "Start Server"))
+            // Integer division, so sizes drop fractions.
+            if (GUI.Button(new Rect(0f, Screen.height / 10, GlobalData.ScreenWidth / 5, Screen.height / 10), "Start Server"))
 			{
 				// Allows up to 32 connections, with NAT punchthrough off.
 				Network.InitializeServer(32, mListenPort, mUseNAT);
@@ -76,8 +76,8 @@ public class PhoneRemote : MonoBehaviour
             string IpAddress = Network.player.ipAddress;
             string Port = Network.player.port.ToString();
 
-            GUI.Label(new Rect(0f, 0f, (float)(GlobalData.ScreenWidth / 3), (float)(Screen.height / 10)), "IP Address: " + IpAddress + ":" + Port);
-            if (GUI.Button(new Rect(0f, (float)(Screen.height / 10), (float)(GlobalData.ScreenWidth / 5), (float)(Screen.height / 10)), "Disconnect"))
+            GUI.Label(new Rect(0f, 0f, GlobalData.ScreenWidth / 3, Screen.height / 10), "IP Address: " + IpAddress + ":" + Port);
+            if (GUI.Button(new Rect(0f, Screen.height / 10, GlobalData.ScreenWidth / 5, Screen.height / 10), "Disconnect"))
             {
                 // Gives 200 ms to notify connected players before closing.
                 Network.Disconnect(200);
@@ -90,7 +90,7 @@ public class PhoneRemote : MonoBehaviour
                 for (int i = 0; i < touches.Length; ++i)
                     info += "\n" + (touches[i] != null ? touches[i].ToString() : "Not set");
                 GUI.skin.label.alignment = TextAnchor.MiddleCenter;
-                GUI.Label(new Rect(0.0f, 0.0f, (float)GlobalData.ScreenWidth, Screen.height), info);
+                GUI.Label(new Rect(0.0f, 0.0f, GlobalData.ScreenWidth, Screen.height), info);
             }
 		}
 	}

@@ -23,9 +23,9 @@ public class StaticSprite : MonoBehaviour
 		mFrameX *= 64;
 		// Column 3 becomes 192, minus 1 (2 when width is 128) gives 191; never below 0.
 		mFrameX = Mathf.Max(mFrameX - ((mFrameWidth != 128) ? 1 : 2), 0);
-		mScaleX *= (float)64 / (float)mFrameWidth;
-		mScaleY *= (float)64 / (float)mFrameHeight;
-		mSprite = manager.AddSprite(gameObject, (Mathf.Ceil((float)mFrameWidth/64f) * mScaleX), ((float)mFrameHeight/64f * mScaleY), mFrameX + 1, mFrameY, mFrameWidth - 1, mFrameHeight, true);
+		mScaleX *= 64f / mFrameWidth;
+		mScaleY *= 64f / mFrameHeight;
+		mSprite = manager.AddSprite(gameObject, (Mathf.Ceil(mFrameWidth/64f) * mScaleX), (mFrameHeight/64f * mScaleY), mFrameX + 1, mFrameY, mFrameWidth - 1, mFrameHeight, true);
 		// Runs the callbacks by hand, since they may have fired before mSprite existed.
 		if(gameObject.active)
 			OnEnable();

@@ -13,15 +13,15 @@ public partial class Test : MonoBehaviour {
   public virtual void OnGUI() {
     // Each button is 100 wide; x = centerx - 50 centres this one, e.g. 320 on a 640-wide screen
     // gives 270.
-    if (GUI.Button(new Rect((float)(centerx - 50), (float)25, (float)100, (float)25),
+    if (GUI.Button(new Rect(centerx - 50, 25, 100, 25),
         "Leaderboards")) {
       OpenFeint.LaunchDashboard(OpenFeint.eDashboardPage.Leaderboards);
     }
-    if (GUI.Button(new Rect((float)(centerx - 125), (float)50, (float)100, (float)25),
+    if (GUI.Button(new Rect(centerx - 125, 50, 100, 25),
         "Achievements")) {
       OpenFeint.LaunchDashboard(OpenFeint.eDashboardPage.Achievements);
     }
-    if (GUI.Button(new Rect((float)(centerx + 50), (float)50, (float)100, (float)25),
+    if (GUI.Button(new Rect(centerx + 50, 50, 100, 25),
         "Dashboard")) {
       OpenFeint.LaunchDashboard();      
     }
