@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class BackgroundsWat : Backgrounds {
 
-	private Vector3[] wats;
+	private Vector3[] tints;
 	private int mRChange = -1;
 	private int mGChange = 0;
 	private int mBChange = 1;
@@ -11,36 +11,36 @@ public class BackgroundsWat : Backgrounds {
 
 	// Use this for initialization
 	void Start () {
-		// Only wats[0] is read here, as the RGB tint. It starts red, with red falling and blue
+		// Only tints[0] is read here, as the RGB tint. It starts red, with red falling and blue
 		// rising.
-		wats = new Vector3[4];
-		wats[0] = new Vector3(1, 0, 0);
-		wats[1] = new Vector3(0, 1, 0);
-		wats[2] = new Vector3(0, 0, 1);	
-		wats[3] = new Vector3(0, 0, 0);
+		tints = new Vector3[4];
+		tints[0] = new Vector3(1, 0, 0);
+		tints[1] = new Vector3(0, 1, 0);
+		tints[2] = new Vector3(0, 0, 1);	
+		tints[3] = new Vector3(0, 0, 0);
 	}
 	
 	// Update is called once per frame
 	void Update () 
 	{
-		wats[0].x += mRChange * Time.deltaTime * mChangeSpeed;
-		wats[0].y += mGChange * Time.deltaTime * mChangeSpeed;
-		wats[0].z += mBChange * Time.deltaTime * mChangeSpeed;
+		tints[0].x += mRChange * Time.deltaTime * mChangeSpeed;
+		tints[0].y += mGChange * Time.deltaTime * mChangeSpeed;
+		tints[0].z += mBChange * Time.deltaTime * mChangeSpeed;
 		if(TimeForChange())
 		{
 			NextChange();
 		}
 		// Clamped after the check, so a channel passing 1 still triggers the switch.
-		wats[0].x = Mathf.Clamp(wats[0].x, 0, 1);
-		wats[0].y = Mathf.Clamp(wats[0].y, 0, 1);
-		wats[0].z = Mathf.Clamp(wats[0].z, 0, 1);
+		tints[0].x = Mathf.Clamp(tints[0].x, 0, 1);
+		tints[0].y = Mathf.Clamp(tints[0].y, 0, 1);
+		tints[0].z = Mathf.Clamp(tints[0].z, 0, 1);
 		
-		mManager.renderer.material.SetColor("_TintColor", new Color(wats[0].x, wats[0].y, wats[0].z));
+		mManager.renderer.material.SetColor("_TintColor", new Color(tints[0].x, tints[0].y, tints[0].z));
 	}
 	
 	private bool TimeForChange()
 	{
-		return wats[0].x >= 1 || wats[0].y >= 1 || wats[0].z >= 1;
+		return tints[0].x >= 1 || tints[0].y >= 1 || tints[0].z >= 1;
 	}
 	
 	private void NextChange()

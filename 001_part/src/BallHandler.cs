@@ -212,18 +212,18 @@ public class BallHandler : MonoBehaviour
 	
 	void TiltMovePhone()
 	{
-		float mam = Input.acceleration.x;
+		float tilt = Input.acceleration.x;
 		
 		if(Application.platform == RuntimePlatform.Android)
 			//No idea why the fuck it has to be like this...
-			mam = Input.acceleration.y;
+			tilt = Input.acceleration.y;
 		else 
-			mam = -Input.acceleration.x;
+			tilt = -Input.acceleration.x;
 		
 		// Scaled by 3 before clamping, so a tilt of about 0.33 already gives full side force.
-		mam = Mathf.Clamp(mam * 3, -1, 1);
+		tilt = Mathf.Clamp(tilt * 3, -1, 1);
 		
-		rigidbody.AddRelativeForce(mSideSpeed * Vector3.left * mam);
+		rigidbody.AddRelativeForce(mSideSpeed * Vector3.left * tilt);
 	}
 	
 	void UpMove()

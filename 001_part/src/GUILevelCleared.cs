@@ -198,6 +198,6 @@ public class GUILevelCleared : UnityEngine.MonoBehaviour {
     /// 16 or more characters count as level 10.
     /// </summary>
     private string GetMessage() {
-        return string.Concat(new string[]{" has just completed level ", UnityEngine.Application.loadedLevelName.Length >= 16 ? "10" : UnityEngine.Application.loadedLevelName[14].ToString(), " of world ", UnityEngine.Application.loadedLevelName[6].ToString(), " with ", mStarsTaken.ToString(), " crystal", mStarsTaken != 1 ? "s" : string.Empty, " in Wisp: Eira's Tale for Android!"});
+        return " has just completed level " + (UnityEngine.Application.loadedLevelName.Length >= 16 ? "10" : UnityEngine.Application.loadedLevelName[14].ToString()) + " of world " + UnityEngine.Application.loadedLevelName[6] + " with " + mStarsTaken + " crystal" + (mStarsTaken != 1 ? "s" : string.Empty) + " in Wisp: Eira's Tale for Android!";
     }
 }

@@ -55,15 +55,8 @@ public class GlobalData : UnityEngine.MonoBehaviour {
         get {
             if (!mIHQEnabled) {
                 if (!UnityEngine.PlayerPrefs.HasKey("Options_HQ")) {
-                    string key = "Options_HQ";
-                    int value;
                     // HQ defaults to off only on iPhone 3G.
-                    if (UnityEngine.iPhoneSettings.generation == UnityEngine.iPhoneGeneration.iPhone3G) {
-                        value = 0;
-                    } else {
-                        value = 1;
-                    }
-                    UnityEngine.PlayerPrefs.SetInt(key, value);
+                    UnityEngine.PlayerPrefs.SetInt("Options_HQ", UnityEngine.iPhoneSettings.generation == UnityEngine.iPhoneGeneration.iPhone3G ? 0 : 1);
                 }
                 mHQEnabled = UnityEngine.PlayerPrefs.GetInt("Options_HQ") == 1;
                 mIHQEnabled = true;
@@ -301,13 +294,10 @@ public class GlobalData : UnityEngine.MonoBehaviour {
     }
     public static void SetLevelAsCleared(string level) {
         UnityEngine.PlayerPrefs.SetInt(level + "_cleared", 1);
-        string worldKey;
         // A scene name ending in "0" also marks its world cleared, with the world number taken
         // from character 6. That character must be a digit or int.Parse throws.
-        char lastChar = level[level.Length - 1];
-        if (lastChar.ToString() == "0") {
-            worldKey = "world_" + level[6] + "_cleared";
-            UnityEngine.PlayerPrefs.SetInt(worldKey, 1);
+        if (level[level.Length - 1] == '0') {
+            UnityEngine.PlayerPrefs.SetInt("world_" + level[6] + "_cleared", 1);
             AchievementSystem.RegisterAchievement(int.Parse(level[6].ToString()));
         }
     }

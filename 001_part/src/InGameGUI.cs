@@ -101,29 +101,29 @@ public class InGameGUI : MonoBehaviour {
                 break;
             } // End of if
 
-            string a = Application.loadedLevelName;
-            if (a.Contains("lite"))
+            string levelName = Application.loadedLevelName;
+            if (levelName.Contains("lite"))
             {
                 GlobalData.LoadLevel("MainMenu");
             } // End of if
 
-            char[] chars = a.ToCharArray();
+            char[] chars = levelName.ToCharArray();
 
-            chars[14] = (int.Parse(a[14].ToString()) + 1).ToString()[0];
+            chars[14] = (int.Parse(levelName[14].ToString()) + 1).ToString()[0];
 
-            a = string.Empty;
+            levelName = string.Empty;
             for (int i = 0; i < chars.Length; i++)
 		    {
-		        a += chars[i];
+		        levelName += chars[i];
 		    } // End of for
 
             if (chars[14] == "1".ToCharArray()[0]) 
-                a += "0";
+                levelName += "0";
 
             // Advance only once the current level is cleared.
             if(GlobalData.IsLevelCleared(Application.loadedLevelName))
             {
-                GlobalData.LoadLevel(a);
+                GlobalData.LoadLevel(levelName);
             } // End of if
 			
 			break;

@@ -308,9 +308,9 @@ public class Menu : MonoBehaviour
 		for (int j = 15; j < 25; j++)
 		{
 			mRLevelSelect[j] = new ButtonRect(mRLevelSelect[j - 15].x, mRLevelSelect[j - 15].y, mRLevelSelect[j - 15].width, mRLevelSelect[j - 15].height);
-			float num3 = mRLevelSelect[j].height - mRLevelSelect[j].width;
-			num3 /= 2f;
-			mRLevelSelect[j].y -= num3;
+			float shift = mRLevelSelect[j].height - mRLevelSelect[j].width;
+			shift /= 2f;
+			mRLevelSelect[j].y -= shift;
 			mRLevelSelect[j].height = mRLevelSelect[j].width;
 		}
 		mRLevelSelect[11] = new ButtonRect(0, sY*2, GlobalData.ScreenWidth/5, GlobalData.ScreenWidth/5);
@@ -533,22 +533,22 @@ public class Menu : MonoBehaviour
 				}
 				if (PlayerPrefs.HasKey("world_" + mWorld + "_level_" + i + "_stars_taken"))
 				{
-					int num5 = PlayerPrefs.GetInt("world_" + mWorld + "_level_" + i + "_stars_taken");
+					int starsTaken = PlayerPrefs.GetInt("world_" + mWorld + "_level_" + i + "_stars_taken");
 					// Each star is a tenth of the slot width, centred at 40%, 50% and 60% across,
 					// with the middle one lower. For width 160 the stars are 16 px, centred at
 					// x+64, x+80 and x+96. A count of 0 draws none.
-					float num = 10f;
-					if (num5 > 0)
+					float starSizeDivide = 10f;
+					if (starsTaken > 0)
 					{
-						GUI.DrawTexture(new Rect(mRLevelSelect[i - 1].x + mRLevelSelect[i - 1].width/3f*1.2f - mRLevelSelect[i - 1].width/(num*2f), mRLevelSelect[i - 1].y + mRLevelSelect[i - 1].height/3f*2.45f, mRLevelSelect[i - 1].width/num, mRLevelSelect[i - 1].width/num), mTakenStar);
+						GUI.DrawTexture(new Rect(mRLevelSelect[i - 1].x + mRLevelSelect[i - 1].width/3f*1.2f - mRLevelSelect[i - 1].width/(starSizeDivide*2f), mRLevelSelect[i - 1].y + mRLevelSelect[i - 1].height/3f*2.45f, mRLevelSelect[i - 1].width/starSizeDivide, mRLevelSelect[i - 1].width/starSizeDivide), mTakenStar);
 					}
-					if (num5 > 1)
+					if (starsTaken > 1)
 					{
-						GUI.DrawTexture(new Rect(mRLevelSelect[i - 1].x + mRLevelSelect[i - 1].width / 3f * 1.5f - mRLevelSelect[i - 1].width / (num * 2f), mRLevelSelect[i - 1].y + mRLevelSelect[i - 1].height / 3f * 2.55f, mRLevelSelect[i - 1].width / num, mRLevelSelect[i - 1].width / num), mTakenStar);
+						GUI.DrawTexture(new Rect(mRLevelSelect[i - 1].x + mRLevelSelect[i - 1].width / 3f * 1.5f - mRLevelSelect[i - 1].width / (starSizeDivide * 2f), mRLevelSelect[i - 1].y + mRLevelSelect[i - 1].height / 3f * 2.55f, mRLevelSelect[i - 1].width / starSizeDivide, mRLevelSelect[i - 1].width / starSizeDivide), mTakenStar);
 					}
-					if (num5 > 2)
+					if (starsTaken > 2)
 					{
-						GUI.DrawTexture(new Rect(mRLevelSelect[i - 1].x + mRLevelSelect[i - 1].width / 3f * 1.8f - mRLevelSelect[i - 1].width / (num * 2f), mRLevelSelect[i - 1].y + mRLevelSelect[i - 1].height / 3f * 2.45f, mRLevelSelect[i - 1].width / num, mRLevelSelect[i - 1].width / num), mTakenStar);
+						GUI.DrawTexture(new Rect(mRLevelSelect[i - 1].x + mRLevelSelect[i - 1].width / 3f * 1.8f - mRLevelSelect[i - 1].width / (starSizeDivide * 2f), mRLevelSelect[i - 1].y + mRLevelSelect[i - 1].height / 3f * 2.45f, mRLevelSelect[i - 1].width / starSizeDivide, mRLevelSelect[i - 1].width / starSizeDivide), mTakenStar);
 					}
 				}
 			}
@@ -601,19 +601,19 @@ public class Menu : MonoBehaviour
 			// "lite_level_03".
 			if (PlayerPrefs.HasKey("lite_level_0" + i + "_stars_taken"))
 			{
-				int num5 = PlayerPrefs.GetInt("lite_level_0" + i + "_stars_taken");
-				float num = 10f;
-				if (num5 > 0)
+				int starsTaken = PlayerPrefs.GetInt("lite_level_0" + i + "_stars_taken");
+				float starSizeDivide = 10f;
+				if (starsTaken > 0)
 				{
-					GUI.DrawTexture(new Rect(mRLevelSelect[i == 7 ? i : i - 1].x + mRLevelSelect[i - 1].width / 3f * 1.2f - mRLevelSelect[i == 7 ? i : i - 1].width / (num * 2f), mRLevelSelect[i == 7 ? i : i - 1].y + mRLevelSelect[i - 1].height / 3f * 2.45f, mRLevelSelect[i == 7 ? i : i - 1].width / num, mRLevelSelect[i - 1].width / num), mTakenStar);
+					GUI.DrawTexture(new Rect(mRLevelSelect[i == 7 ? i : i - 1].x + mRLevelSelect[i - 1].width / 3f * 1.2f - mRLevelSelect[i == 7 ? i : i - 1].width / (starSizeDivide * 2f), mRLevelSelect[i == 7 ? i : i - 1].y + mRLevelSelect[i - 1].height / 3f * 2.45f, mRLevelSelect[i == 7 ? i : i - 1].width / starSizeDivide, mRLevelSelect[i - 1].width / starSizeDivide), mTakenStar);
 				}
-				if (num5 > 1)
+				if (starsTaken > 1)
 				{
-					GUI.DrawTexture(new Rect(mRLevelSelect[i == 7 ? i : i - 1].x + mRLevelSelect[i == 7 ? i : i - 1].width / 3f * 1.5f - mRLevelSelect[i == 7 ? i : i - 1].width / (num * 2f), mRLevelSelect[i == 7 ? i : i - 1].y + mRLevelSelect[i == 7 ? i : i - 1].height / 3f * 2.55f, mRLevelSelect[i == 7 ? i : i - 1].width / num, mRLevelSelect[i == 7 ? i : i - 1].width / num), mTakenStar);
+					GUI.DrawTexture(new Rect(mRLevelSelect[i == 7 ? i : i - 1].x + mRLevelSelect[i == 7 ? i : i - 1].width / 3f * 1.5f - mRLevelSelect[i == 7 ? i : i - 1].width / (starSizeDivide * 2f), mRLevelSelect[i == 7 ? i : i - 1].y + mRLevelSelect[i == 7 ? i : i - 1].height / 3f * 2.55f, mRLevelSelect[i == 7 ? i : i - 1].width / starSizeDivide, mRLevelSelect[i == 7 ? i : i - 1].width / starSizeDivide), mTakenStar);
 				}
-				if (num5 > 2)
+				if (starsTaken > 2)
 				{
-					GUI.DrawTexture(new Rect(mRLevelSelect[i == 7 ? i : i - 1].x + mRLevelSelect[i == 7 ? i : i - 1].width / 3f * 1.8f - mRLevelSelect[i == 7 ? i : i - 1].width / (num * 2f), mRLevelSelect[i == 7 ? i : i - 1].y + mRLevelSelect[i == 7 ? i : i - 1].height / 3f * 2.45f, mRLevelSelect[i == 7 ? i : i - 1].width / num, mRLevelSelect[i == 7 ? i : i - 1].width / num), mTakenStar);
+					GUI.DrawTexture(new Rect(mRLevelSelect[i == 7 ? i : i - 1].x + mRLevelSelect[i == 7 ? i : i - 1].width / 3f * 1.8f - mRLevelSelect[i == 7 ? i : i - 1].width / (starSizeDivide * 2f), mRLevelSelect[i == 7 ? i : i - 1].y + mRLevelSelect[i == 7 ? i : i - 1].height / 3f * 2.45f, mRLevelSelect[i == 7 ? i : i - 1].width / starSizeDivide, mRLevelSelect[i == 7 ? i : i - 1].width / starSizeDivide), mTakenStar);
 				}
 			}
 		}
@@ -621,7 +621,7 @@ public class Menu : MonoBehaviour
 
 	private void WorldSelection()
 	{
-		float num;
+		float speed;
 		// mWorldX is where card 0 should rest. While the pointer is down, or on its release frame,
 		// the cards jump straight there. Otherwise they move at mWorldScrollSpeed px/s, e.g. 500 ×
 		// 0.02 s = 10 px per frame.
@@ -629,20 +629,20 @@ public class Menu : MonoBehaviour
 		{
 			if (Input.GetMouseButtonUp(0) || (Input.GetMouseButton(0)))
 			{
-				num = mWorldX - mWorldRect[0].x;
+				speed = mWorldX - mWorldRect[0].x;
 			}
 			else
 			{
-				num = Mathf.Clamp(mWorldX - mWorldRect[0].x, -1f, 1f) * Time.deltaTime * mWorldScrollSpeed;
+				speed = Mathf.Clamp(mWorldX - mWorldRect[0].x, -1f, 1f) * Time.deltaTime * mWorldScrollSpeed;
 			}
 			// Any move of more than 150 px in one pass is dropped.
-			if (Mathf.Abs(num) > 150f)
+			if (Mathf.Abs(speed) > 150f)
 			{
-				num = 0f;
+				speed = 0f;
 			}
 			for (int i = 0; i < mWorldRect.Length; i++)
 			{
-				mWorldRect[i].x += num;
+				mWorldRect[i].x += speed;
 			}
 		}
 		for (int j = 0; j < mWorldRect.Length; j++)
@@ -667,10 +667,9 @@ public class Menu : MonoBehaviour
 		}
 		if (Input.GetMouseButtonDown(0))
 		{
-			Vector3 mousePosition = Input.mousePosition;
 			// Input.mousePosition has its origin at the bottom-left, so touches in the bottom
 			// quarter of the screen are ignored.
-			if (mousePosition.y > (Screen.height/4))
+			if (Input.mousePosition.y > (Screen.height/4))
 			{
 				mSlideStartX = Input.mousePosition.x - (mWorldX - mStartWorldX);
 				mStartPos = Input.mousePosition;
@@ -680,8 +679,7 @@ public class Menu : MonoBehaviour
 		}
 		if (Input.GetMouseButton(0))
 		{
-			Vector3 mousePosition2 = Input.mousePosition;
-			if (mousePosition2.y > (Screen.height/4))
+			if (Input.mousePosition.y > (Screen.height/4))
 			{
 				mSlide = Input.mousePosition.x - mSlideStartX;
 				mWorldX = mStartWorldX + mSlide;
@@ -690,14 +688,13 @@ public class Menu : MonoBehaviour
 		}
 		if (Input.GetMouseButtonUp(0))
 		{
-			Vector3 mousePosition3 = Input.mousePosition;
-			if (mousePosition3.y > (Screen.height/4))
+			if (Input.mousePosition.y > (Screen.height/4))
 			{
-				Vector3 vector = mStartPos - mEndPos;
+				Vector3 pos = mStartPos - mEndPos;
 				// A press that moved less than mSense pixels counts as a tap and opens the world
 				// now shown, if it is unlocked. The 0.5 s wait keeps the same touch from landing
 				// on a level button.
-				if (vector.magnitude < mSense && mStartPos.y > (Screen.height/4) && WorldAvailble(mDisplayWorld))
+				if (pos.magnitude < mSense && mStartPos.y > (Screen.height/4) && WorldAvailble(mDisplayWorld))
 				{
 					mWorld = mDisplayWorld;
 					mWaitClickTimer = 0.5f;
@@ -711,21 +708,21 @@ public class Menu : MonoBehaviour
 			// With card width 320 and mStartWorldX 80, page 1 gives -240.
 			if ((mStartPos - mEndPos).magnitude >= mSense)
 			{
-				int num2 = 0;
+				int nextWorld = 0;
 				if (mWorldX < -mWorldRect[0].width * 1.5f)
 				{
-					num2 = 2;
+					nextWorld = 2;
 				}
 				else if (mWorldX < -mWorldRect[0].width * 0.5f)
 				{
-					num2 = 1;
+					nextWorld = 1;
 				}
-				if (num2 > mWorldRect.Length - 1)
+				if (nextWorld > mWorldRect.Length - 1)
 				{
-					num2 = mWorldRect.Length - 1;
+					nextWorld = mWorldRect.Length - 1;
 				}
-				mDisplayWorld = num2 + 1;
-				mWorldX = -num2 * mWorldRect[0].width + mStartWorldX;
+				mDisplayWorld = nextWorld + 1;
+				mWorldX = -nextWorld * mWorldRect[0].width + mStartWorldX;
 			}
 		}
 	}
@@ -850,13 +847,7 @@ public class Menu : MonoBehaviour
 			GlobalData.LoadLevel("lite_level_0" + mLevel);
 			return;
 		}
-		GlobalData.LoadLevel(string.Concat(new object[]
-		{
-			"world_",
-			  mWorld,
-			  "_level_",
-			  mLevel
-			}));
+		GlobalData.LoadLevel("world_" + mWorld + "_level_" + mLevel);
 	}
 
 	public static void ToLevelSelect()
