@@ -16,9 +16,6 @@ public class ChartBoostCaller : MonoBehaviour {
     /// </summary>
     static bool InitiatedChartBoost;
 
-    static ChartBoostCaller()
-    {
-    }
 	void Start ()
     {
         if(!InitiatedChartBoost)

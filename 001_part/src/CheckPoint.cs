@@ -1,8 +1,6 @@
 public class CheckPoint : UnityEngine.MonoBehaviour {
     public SpriteAnimation mCrystal;
     public SpriteAnimation mFlash;
-    public CheckPoint() {
-    }
     private void Awake() {
         // The tag is set in code so the tag search below finds every checkpoint in the scene.
         base.tag = "CheckPoint";

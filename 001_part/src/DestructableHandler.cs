@@ -1,8 +1,6 @@
 public class DestructableHandler : UnityEngine.MonoBehaviour {
     public DestructibleRock[] mRocks;
     public SpiderWeb[] mWebs;
-    public DestructableHandler() {
-    }
     /// <summary>
     /// Static fields outlive a scene reload, which is what carries the checkpoint snapshot into the
     /// reloaded level.

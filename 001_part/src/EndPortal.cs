@@ -8,8 +8,6 @@ public class EndPortal : UnityEngine.MonoBehaviour {
     private UnityEngine.Transform mPlayer;
     private UnityEngine.Vector3 mStartPoint;
     private float mMag;
-    public EndPortal() {
-    }
     public static bool Activated {
         get;
         private set;

@@ -1,8 +1,6 @@
 public class FPSDisplayer : UnityEngine.MonoBehaviour {
     public UnityEngine.GUIText mText;
     private float mUpdateTimer;
-    public FPSDisplayer() {
-    }
     private void Start() {
         mText.enabled = true;
     }

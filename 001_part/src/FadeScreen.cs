@@ -3,8 +3,6 @@ public class FadeScreen : UnityEngine.MonoBehaviour {
     public bool mFadeIn = true;
     private float mTime = 1f;
     private UnityEngine.Texture2D mTexture;
-    public FadeScreen() {
-    }
     private void Start() {
         mTime = 1f;
         mTexture = new UnityEngine.Texture2D(1, 1);

@@ -1,7 +1,5 @@
 public class FinalWebScene : UnityEngine.MonoBehaviour {
     public UnityEngine.Texture mTexture;
-    public FinalWebScene() {
-    }
     /// <summary>
     /// Covers the full screen, not just the camera viewport used elsewhere.
     /// </summary>

@@ -1,10 +1,6 @@
 public class FlurryHandler : UnityEngine.MonoBehaviour {
     public string mAPIKey;
     private static bool mInitiated;
-    public FlurryHandler() {
-    }
-    static FlurryHandler() {
-    }
     private void Start() {
         if (mInitiated) {
             return;

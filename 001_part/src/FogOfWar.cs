@@ -1,6 +1,4 @@
 public class FogOfWar : UnityEngine.MonoBehaviour {
-    public FogOfWar() {
-    }
     /// <summary>
     /// Forces the renderer back on every frame, overriding anything that hides it.
     /// </summary>

@@ -28,8 +28,6 @@ public class GUILevelCleared : UnityEngine.MonoBehaviour {
     private string mAwesomenessRating = string.Empty;
     private float mStartDelay = 0.5f;
     private string mLevelToLoad = string.Empty;
-    public GUILevelCleared() {
-    }
     private void Start() {
         AchievementSystem.CheckCrystals();
         // Pad devices get the pad font and the smaller corner rect.

@@ -23,8 +23,6 @@ public class GlobalData : UnityEngine.MonoBehaviour {
     private static float mNewDist;
     private static bool mPlayingIsHoming;
     private static UnityEngine.Transform mSSTrans;
-    public GlobalData() {
-    }
     private static bool mHQEnabled = true;
     private static bool mSFXEnabled = true;
     private static bool mMusicEnabled = true;

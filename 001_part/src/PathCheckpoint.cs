@@ -1,6 +1,4 @@
 public class PathCheckpoint : UnityEngine.MonoBehaviour {
-    public PathCheckpoint() {
-    }
     /// <summary>
     /// The marker is kept in the scene but never drawn during play.
     /// </summary>
