@@ -1,5 +1,4 @@
 using UnityEngine;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Plays randomly chosen music with pauses between tracks, and continuous ambience. One mood object

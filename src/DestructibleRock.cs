@@ -1,6 +1,5 @@
 using Random = UnityEngine.Random;
 using UnityEngine;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Breaks only when a ball in aspect 3 hits with total impact at least DestroyForce.

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using System.Runtime.CompilerServices;
 
 /// <summary>
 /// Scene pause and HUD controller. Buttons 0 and 1 are the in-game pair. Indices 2 and up form the

@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using System.Runtime.CompilerServices;
 
 public class InGameGUIButton : MonoBehaviour {
 
